@@ -10,7 +10,6 @@ using GalraNo.Views;
 using System.Data;
 using DotSpatial.Data;
 using DotSpatial.Topology;
-using GalraNo.Controller;
 using System.Data.SQLite;
 using GalraNo.Properties;
 using System.Text;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Controls;
 
-namespace GalraNo.Validation {
+namespace GalraNo.Validators {
     /// <summary>
     /// Blank text is treated as 0 and then range-checked, so it passes only when Min &lt;= 0 &lt;=
     /// Max.
