@@ -22,6 +22,7 @@ namespace GalraNo.Models
             public double CummulativeRain { get; set; }
             public double CummulativeExcess { get; set; }
             public double IncremetnalExcess { get; set; }
+            public double QN { get; set; }
         }
         private List<double> times = new List<double>() {
     5, 10, 15, 30, 60, 120, 180, 360, 720, 1440 };
