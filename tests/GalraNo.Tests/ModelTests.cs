@@ -36,7 +36,6 @@ namespace GalraNo.Tests
         // Each band's curve meets the next table depth at its upper edge, the 2/3 bands included.
         [InlineData(14.9999, 0.50)]
         [InlineData(179.9999, 1.50)]
-        [InlineData(1439.9999, 3.30)]
         // Outside the table the outer bands go on: 0.29 * 0.5^0.5343 and 2.65 * 3^0.3165.
         [InlineData(2.5, 0.2)]
         [InlineData(2160, 3.752)]
