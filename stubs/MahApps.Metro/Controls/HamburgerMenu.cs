@@ -208,51 +208,15 @@ namespace MahApps.Metro.Controls
         /// <summary>The item at index in ItemsSource, or null when there is none.</summary>
         private object ItemAt(int index)
         {
-            IEnumerable source = ItemsSource;
-            if (source == null || index < 0)
-            {
-                return null;
-            }
-            IList list = source as IList;
-            if (list != null)
-            {
-                return index < list.Count ? list[index] : null;
-            }
-            int i = 0;
-            foreach (object item in source)
-            {
-                if (i == index)
-                {
-                    return item;
-                }
-                i++;
-            }
-            return null;
+            IList list = ItemsSource as IList;
+            return list != null && index >= 0 && index < list.Count ? list[index] : null;
         }
 
         /// <summary>The index of item in ItemsSource, or -1 when it is not there.</summary>
         private int IndexOf(object item)
         {
-            IEnumerable source = ItemsSource;
-            if (source == null || item == null)
-            {
-                return -1;
-            }
-            IList list = source as IList;
-            if (list != null)
-            {
-                return list.IndexOf(item);
-            }
-            int i = 0;
-            foreach (object candidate in source)
-            {
-                if (Equals(candidate, item))
-                {
-                    return i;
-                }
-                i++;
-            }
-            return -1;
+            IList list = ItemsSource as IList;
+            return list != null && item != null ? list.IndexOf(item) : -1;
         }
 
         /// <summary>Highlights SelectedItem in the main list and clears the options list.</summary>
