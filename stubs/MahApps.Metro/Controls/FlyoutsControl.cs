@@ -8,7 +8,8 @@ namespace MahApps.Metro.Controls
     /// <summary>
     /// Holds flyouts stacked over each other. While any of them is open and modal, an overlay
     /// under the flyouts covers the whole control and takes the clicks meant for what lies
-    /// beneath. Otherwise nothing of the control catches the mouse except open flyouts.
+    /// beneath, and the MetroWindow that holds the control blocks its command bar and content.
+    /// Otherwise nothing of the control catches the mouse except open flyouts.
     /// </summary>
     [TemplatePart(Name = OverlayPartName, Type = typeof(UIElement))]
     public class FlyoutsControl : ItemsControl
@@ -45,7 +46,10 @@ namespace MahApps.Metro.Controls
             UpdateOverlay();
         }
 
-        /// <summary>Shows the overlay exactly while an open modal flyout is present.</summary>
+        /// <summary>
+        /// Shows the overlay, and has the window block what lies beneath, exactly while an open
+        /// modal flyout is present.
+        /// </summary>
         internal void UpdateOverlay()
         {
             if (overlay == null)
@@ -64,6 +68,11 @@ namespace MahApps.Metro.Controls
                 }
             }
             overlay.Visibility = blocking ? Visibility.Visible : Visibility.Collapsed;
+            MetroWindow window = Window.GetWindow(this) as MetroWindow;
+            if (window != null)
+            {
+                window.SetModalFlyoutOpen(blocking);
+            }
         }
     }
 }
