@@ -289,7 +289,7 @@ namespace GalraNo.Views
                 tw.WriteLine();
                 tw.WriteLine("Hyetograph Input");
                 tw.WriteLine("Duration (minutes), " + runTimeInput["Duration"]);
-                tw.WriteLine("Watershed Area (acres), " +  runTimeInput["BasinArea"]);
+                tw.WriteLine("Watershed Area (sqmi), " +  runTimeInput["BasinArea"]);
                 tw.WriteLine();
                 tw.WriteLine("Hyetograph Results");
 
@@ -374,7 +374,7 @@ namespace GalraNo.Views
                 tw.WriteLine();
                 tw.WriteLine("Hyetograph Input");
                 tw.WriteLine("Duration (minutes), " + runTimeInput["Duration"]);
-                tw.WriteLine("Watershed Area (acres), " + runTimeInput["BasinArea"]);
+                tw.WriteLine("Watershed Area (sqmi), " + runTimeInput["BasinArea"]);
                 tw.WriteLine();
                 tw.WriteLine("Hyetograph Results");
 
