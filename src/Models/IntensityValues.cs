@@ -45,7 +45,7 @@ namespace GalraNo.Models
                 if (value != d05min)
                 {
                     d05min = value;
-                    OnPropertyChanged("d05min");
+                    OnPropertyChanged("D05M");
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace GalraNo.Models
                 if (value != d10min)
                 {
                     d10min = value;
-                    OnPropertyChanged("d10min");
+                    OnPropertyChanged("D10M");
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace GalraNo.Models
                 if (value != d15min)
                 {
                     d15min = value;
-                    OnPropertyChanged("d15min");
+                    OnPropertyChanged("D15M");
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace GalraNo.Models
                 if (value != d30min)
                 {
                     d30min = value;
-                    OnPropertyChanged("d30min");
+                    OnPropertyChanged("D30M");
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace GalraNo.Models
                 if (value != d60min)
                 {
                     d60min = value;
-                    OnPropertyChanged("d60min");
+                    OnPropertyChanged("D60M");
                 }
             }
         }
@@ -110,7 +110,7 @@ namespace GalraNo.Models
                 if (value != d02hr)
                 {
                     d02hr = value;
-                    OnPropertyChanged("d02hr");
+                    OnPropertyChanged("D02H");
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace GalraNo.Models
                 if (value != d03hr)
                 {
                     d03hr = value;
-                    OnPropertyChanged("d03hr");
+                    OnPropertyChanged("D03H");
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace GalraNo.Models
                 if (value != d06hr)
                 {
                     d06hr = value;
-                    OnPropertyChanged("d06hr");
+                    OnPropertyChanged("D06H");
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace GalraNo.Models
                 if (value != d12hr)
                 {
                     d12hr = value;
-                    OnPropertyChanged("d12hr");
+                    OnPropertyChanged("D12H");
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace GalraNo.Models
                 if (value != d24hr)
                 {
                     d24hr = value;
-                    OnPropertyChanged("d24hr");
+                    OnPropertyChanged("D24H");
                 }
             }
         }
@@ -175,7 +175,7 @@ namespace GalraNo.Models
                 if (value != timeConcentration)
                 {
                     timeConcentration = value;
-                    OnPropertyChanged("timeConcentration");
+                    OnPropertyChanged("TimeConcent");
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace GalraNo.Models
                 if (value != rainfall6Hour)
                 {
                     rainfall6Hour = value;
-                    OnPropertyChanged("rainfall6Hour");
+                    OnPropertyChanged("RainfallSixHours");
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace GalraNo.Models
                 if (value != runoffCoeff)
                 {
                     runoffCoeff = value;
-                    OnPropertyChanged("runoffCoeff");
+                    OnPropertyChanged("RunoffCoefficient");
                 }
             }
         }
@@ -214,7 +214,7 @@ namespace GalraNo.Models
                 if (value != basinArea)
                 {
                     basinArea = value;
-                    OnPropertyChanged("basinArea");
+                    OnPropertyChanged("BasinArea");
                 }
             }
         }
@@ -227,7 +227,7 @@ namespace GalraNo.Models
                 if (value != peakDischarge)
                 {
                     peakDischarge = value;
-                    OnPropertyChanged("peakDischarge");
+                    OnPropertyChanged("PeakDischarge");
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace GalraNo.Models
                 if (value != projectTitle)
                 {
                     projectTitle = value;
-                    OnPropertyChanged("projectTitle");
+                    OnPropertyChanged("ProjectTitle");
                 }
             }
         }
@@ -50,7 +50,7 @@ namespace GalraNo.Models
                 if (value != interval)
                 {
                     interval = value;
-                    OnPropertyChanged("interval");
+                    OnPropertyChanged("Interval");
                 }
             }
         }
@@ -63,7 +63,7 @@ namespace GalraNo.Models
                 if (value != description)
                 {
                     description = value;
-                    OnPropertyChanged("description");
+                    OnPropertyChanged("Description");
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace GalraNo.Models
                 if (value != address)
                 {
                     address = value;
-                    OnPropertyChanged("address");
+                    OnPropertyChanged("Address");
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace GalraNo.Models
                 if (value != city)
                 {
                     city = value;
-                    OnPropertyChanged("city");
+                    OnPropertyChanged("City");
                 }
             }
         }
@@ -102,7 +102,7 @@ namespace GalraNo.Models
                 if (value != state)
                 {
                     state = value;
-                    OnPropertyChanged("state");
+                    OnPropertyChanged("State");
                 }
             }
         }
@@ -115,7 +115,7 @@ namespace GalraNo.Models
                 if (value != zip)
                 {
                     zip = value;
-                    OnPropertyChanged("zip");
+                    OnPropertyChanged("Zip");
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace GalraNo.Models
                 if (value != lat)
                 {
                     lat = value;
-                    OnPropertyChanged("lat");
+                    OnPropertyChanged("Lat");
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace GalraNo.Models
                 if (value != lon)
                 {
                     lon = value;
-                    OnPropertyChanged("lon");
+                    OnPropertyChanged("Lon");
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace GalraNo.Models
                 if (value != mapURL)
                 {
                     mapURL = value;
-                    OnPropertyChanged("mapURL");
+                    OnPropertyChanged("MapURL");
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace GalraNo.Models
                 if (value != radioIsChecked)
                 {
                     radioIsChecked = value;
-                    OnPropertyChanged("radioIsChecked");
+                    OnPropertyChanged("RadioIsChecked");
                 }
             }
         }
@@ -184,7 +184,7 @@ namespace GalraNo.Models
                 if (value != radioIsChecked2)
                 {
                     radioIsChecked2 = value;
-                    OnPropertyChanged("radioIsChecked2");
+                    OnPropertyChanged("RadioIsChecked2");
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace GalraNo.Views {
             set {
                 if (value != duration) {
                     duration = value;
-                    OnPropertyChanged("duration");
+                    OnPropertyChanged("Duration");
                 }
             }
         }
@@ -30,7 +30,7 @@ namespace GalraNo.Views {
             set {
                 if (value != watershedArea) {
                     watershedArea = value;
-                    OnPropertyChanged("watershedArea");
+                    OnPropertyChanged("WatershedArea");
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace GalraNo.Views {
                 // change notification.
                 if (value != timeConcentration) {
                     timeConcentration = value;
-                    OnPropertyChanged("timeConcentration");
+                    OnPropertyChanged("TimeConcentration");
                 }
             }
         }
@@ -34,7 +34,7 @@ namespace GalraNo.Views {
             set {
                 if (value != watershedArea) {
                     watershedArea = value;
-                    OnPropertyChanged("watershedArea");
+                    OnPropertyChanged("WatershedArea");
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace GalraNo.Views {
             set {
                 if (value != runoffCoeff) {
                     runoffCoeff = value;
-                    OnPropertyChanged("runoffCoeff");
+                    OnPropertyChanged("RunoffCoeff");
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace GalraNo.Views {
             set {
                 if (value != peakFlowRate) {
                     peakFlowRate = value;
-                    OnPropertyChanged("peakFlowRate");
+                    OnPropertyChanged("PeakFlowRate");
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace GalraNo.Views {
                 // PropertyChanged silent; null over null is skipped too.
                 if (value != timeConcentration) {
                     timeConcentration = value;
-                    OnPropertyChanged("timeConcentration");
+                    OnPropertyChanged("TimeConcentration");
                 }
             }
         }
@@ -34,7 +34,7 @@ namespace GalraNo.Views {
             set {
                 if (value != watershedArea) {
                     watershedArea = value;
-                    OnPropertyChanged("watershedArea");
+                    OnPropertyChanged("WatershedArea");
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace GalraNo.Views {
             set {
                 if (value != adjustedCurve) {
                     adjustedCurve = value;
-                    OnPropertyChanged("adjustedCurve");
+                    OnPropertyChanged("AdjustedCurve");
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace GalraNo.Views {
             set {
                 if (value != lagTime) {
                     lagTime = value;
-                    OnPropertyChanged("lagTime");
+                    OnPropertyChanged("LagTime");
                 }
             }
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using GalraNo.Models;
 using GalraNo.Views;
@@ -134,6 +136,23 @@ namespace GalraNo.Tests
             var past = unitHydrograph.QueryTable(400, 1, 1).Item1;
             Assert.Equal(5.0, past["TimeRatio"]);
             Assert.Equal(0, past["InflowOrdinate"]);
+        }
+
+        [Fact]
+        public void BoundSettersNotifyUnderTheirPropertyNames()
+        {
+            INotifyPropertyChanged[] sources = { new IntensityValues(), new ProjectInfo(), new RatHydroInputFields(), new SDUHInputFields(), new HyetographInputFields() };
+            foreach (INotifyPropertyChanged source in sources)
+            {
+                var named = new List<string>();
+                source.PropertyChanged += (sender, e) => named.Add(e.PropertyName);
+                var properties = source.GetType().GetProperties().Where(p => p.CanWrite).ToList();
+                foreach (var property in properties)
+                {
+                    property.SetValue(source, property.PropertyType == typeof(bool) ? (object)true : "1");
+                }
+                Assert.Equal(properties.Select(p => p.Name), named);
+            }
         }
     }
 }
