@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Data.SQLite;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,10 +44,10 @@ namespace GalraNo.Models
             {
 
                 UnitHydroRow row1 = new UnitHydroRow();
-                double timeRatio = Convert.ToDouble(row.time);
-                double dischargeRatio = Convert.ToDouble(row.discharge);
+                double timeRatio = Convert.ToDouble(row.time, CultureInfo.InvariantCulture);
+                double dischargeRatio = Convert.ToDouble(row.discharge, CultureInfo.InvariantCulture);
                 // Minutes are rounded to whole numbers. Two ratios can round to the same minute,
-                // and then the Single() lookups in QueryTable throw for that minute.
+                // and then QueryTable reads the first of them for that minute.
                 int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputNRCS * 60), 0));
                 // 484 is the unit hydrograph peak-rate constant. Example: dischargeRatio 1.0, area
                 // 2 and lag 1 give 968. A lag of 0 divides by zero and gives infinity.
@@ -85,8 +86,9 @@ namespace GalraNo.Models
                 { "DischargeRatio", 0 },
                 { "InflowOrdinate", 0 }
             };
-            // One table step in minutes, assuming the time ratios are spaced 0.1 apart.
-            // Convert.ToInt32 rounds, so inputNRCS 1.0 gives 6. A step that rounds to 0 makes the
+            // One table step in minutes, assuming the time ratios are spaced 0.1 apart; between
+            // two rows the interpolation below divides by their real gap instead. Convert.ToInt32
+            // rounds, so inputNRCS 1.0 gives 6. Past the end, a step that rounds to 0 makes the
             // interpolation divide by zero, which for doubles yields infinity or NaN rather than
             // an exception.
             int timeInterval = Convert.ToInt32(0.1 * inputNRCS * 60);
@@ -95,8 +97,8 @@ namespace GalraNo.Models
             foreach (var row in query)
             {
                 UnitHydroRow row1 = new UnitHydroRow();
-                double timeRatio = Convert.ToDouble(row.time);
-                double dischargeRatio = Convert.ToDouble(row.discharge);
+                double timeRatio = Convert.ToDouble(row.time, CultureInfo.InvariantCulture);
+                double dischargeRatio = Convert.ToDouble(row.discharge, CultureInfo.InvariantCulture);
                 int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputNRCS * 60), 0));
                 double inflowOrd = (double)((dischargeRatio * 484 * inputArea) / inputNRCS);
                 row1.TimeMin = timeMinutes;
@@ -110,12 +112,13 @@ namespace GalraNo.Models
 
             if (timeMinList.Contains(inputTime))
             {
-                // Single() throws if more than one row rounded to inputTime.
+                // With a lag under about ten minutes several rows round to inputTime; the first
+                // of them is read.
                 var queryRows = resultTable.Where((row1, index) => row1.TimeMin == inputTime);
                 rowData["TimeMin"] = inputTime;
-                rowData["TimeRatio"] = queryRows.Single().TimeRatio;
-                rowData["DischargeRatio"] = queryRows.Single().DischargeRatio;
-                rowData["InflowOrdinate"] = queryRows.Single().InflowOrdinate;
+                rowData["TimeRatio"] = queryRows.First().TimeRatio;
+                rowData["DischargeRatio"] = queryRows.First().DischargeRatio;
+                rowData["InflowOrdinate"] = queryRows.First().InflowOrdinate;
             }
             else
             {
@@ -159,12 +162,16 @@ namespace GalraNo.Models
                 double timeRatioBelow = queryRows2.Single().TimeRatio;
                 double dischargeRatioBelow = queryRows2.Single().DischargeRatio;
                 double inflowOrdBelow = dischargeRatioBelow * 484 * inputArea / inputNRCS;
+                if (timeMinAbove2 > timeMinBelow)
+                {
+                    timeInterval = timeMinAbove2 - timeMinBelow;
+                }
                 rowData["TimeMin"] = inputTime;
-                // Linear interpolation from the row at timeMinBelow toward the next row, over one
-                // table step of timeInterval minutes. Example: inputNRCS 2.0 gives a step of 12
-                // minutes; at inputTime 30 with rows at 24 and 36, the fraction is (30 - 24) / 12
-                // = 0.5. The names are swapped: the "Above" values come from the lower row and the
-                // "Below" values from the upper row.
+                // Linear interpolation from the row at timeMinBelow toward the next row, over the
+                // timeInterval minutes between them. Example: inputNRCS 2.0 gives rows at 24 and
+                // 36; at inputTime 30 the fraction is (30 - 24) / 12 = 0.5. The names are swapped:
+                // the "Above" values come from the lower row and the "Below" values from the upper
+                // row.
                 rowData["TimeRatio"] = timeRatioAbove + (double)(inputTime - timeMinBelow) / timeInterval * (timeRatioBelow - timeRatioAbove);
                 rowData["DischargeRatio"] = dischargeRatioAbove + (double)(inputTime - timeMinBelow) / timeInterval * (dischargeRatioBelow - dischargeRatioAbove);
                 rowData["InflowOrdinate"] = inflowOrdAbove + (double)(inputTime - timeMinBelow) / timeInterval * (inflowOrdBelow - inflowOrdAbove);
@@ -218,11 +225,11 @@ namespace GalraNo.Models
                                 _6hr = p.Element("_6hr").Value,
                                 _24hr = p.Element("_24hr").Value,
                             };
-                adjusted["_30min"] = Convert.ToDouble(query.Single()._30min);
-                adjusted["_1hr"] = Convert.ToDouble(query.Single()._1hr);
-                adjusted["_3hr"] = Convert.ToDouble(query.Single()._3hr);
-                adjusted["_6hr"] = Convert.ToDouble(query.Single()._6hr);
-                adjusted["_24hr"] = Convert.ToDouble(query.Single()._24hr);
+                adjusted["_30min"] = Convert.ToDouble(query.Single()._30min, CultureInfo.InvariantCulture);
+                adjusted["_1hr"] = Convert.ToDouble(query.Single()._1hr, CultureInfo.InvariantCulture);
+                adjusted["_3hr"] = Convert.ToDouble(query.Single()._3hr, CultureInfo.InvariantCulture);
+                adjusted["_6hr"] = Convert.ToDouble(query.Single()._6hr, CultureInfo.InvariantCulture);
+                adjusted["_24hr"] = Convert.ToDouble(query.Single()._24hr, CultureInfo.InvariantCulture);
             }
             else if (inputArea < 5.0)
             {
@@ -250,11 +257,11 @@ namespace GalraNo.Models
                 // Interpolates from an assumed factor of 1 at area 0, not from the 0 row's value.
                 // Example: area 2.5 with a 5-mile value of 0.9 and a 0-mile value of 1.0 gives 0.5
                 // * (0.9 - 1.0) + 1 = 0.95. The "0" row therefore only feeds the difference.
-                adjusted["_30min"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._30min) - Convert.ToDouble(queryBelow.Single()._30min)) + 1;
-                adjusted["_1hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._1hr) - Convert.ToDouble(queryBelow.Single()._1hr)) + 1;
-                adjusted["_3hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._3hr) - Convert.ToDouble(queryBelow.Single()._3hr)) + 1;
-                adjusted["_6hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._6hr) - Convert.ToDouble(queryBelow.Single()._6hr)) + 1;
-                adjusted["_24hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._24hr) - Convert.ToDouble(queryBelow.Single()._24hr)) + 1;
+                adjusted["_30min"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_1hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_3hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_6hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_24hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + 1;
             }
             else if (inputArea < 10.0)
             {
@@ -278,11 +285,11 @@ namespace GalraNo.Models
                                      _6hr = p.Element("_6hr").Value,
                                      _24hr = p.Element("_24hr").Value,
                                  };
-                adjusted["_30min"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._30min) - Convert.ToDouble(queryBelow.Single()._30min)) + Convert.ToDouble(queryBelow.Single()._30min);
-                adjusted["_1hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._1hr) - Convert.ToDouble(queryBelow.Single()._1hr)) + Convert.ToDouble(queryBelow.Single()._1hr);
-                adjusted["_3hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._3hr) - Convert.ToDouble(queryBelow.Single()._3hr)) + Convert.ToDouble(queryBelow.Single()._3hr);
-                adjusted["_6hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._6hr) - Convert.ToDouble(queryBelow.Single()._6hr)) + Convert.ToDouble(queryBelow.Single()._6hr);
-                adjusted["_24hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._24hr) - Convert.ToDouble(queryBelow.Single()._24hr)) + Convert.ToDouble(queryBelow.Single()._24hr);
+                adjusted["_30min"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture);
+                adjusted["_1hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture);
+                adjusted["_3hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture);
+                adjusted["_6hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture);
+                adjusted["_24hr"] = ((inputArea - 5.0) / 5.0) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture);
             }
             else if (inputArea < 100.0)
             {
@@ -313,11 +320,11 @@ namespace GalraNo.Models
                                  };
                 // The divisor 10 assumes the bracketing rows are 10 miles apart in this range.
                 // Example: area 23 between 20 and 30 gives a fraction of 0.3.
-                adjusted["_30min"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._30min) - Convert.ToDouble(queryBelow.Single()._30min)) + Convert.ToDouble(queryBelow.Single()._30min);
-                adjusted["_1hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._1hr) - Convert.ToDouble(queryBelow.Single()._1hr)) + Convert.ToDouble(queryBelow.Single()._1hr);
-                adjusted["_3hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._3hr) - Convert.ToDouble(queryBelow.Single()._3hr)) + Convert.ToDouble(queryBelow.Single()._3hr);
-                adjusted["_6hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._6hr) - Convert.ToDouble(queryBelow.Single()._6hr)) + Convert.ToDouble(queryBelow.Single()._6hr);
-                adjusted["_24hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._24hr) - Convert.ToDouble(queryBelow.Single()._24hr)) + Convert.ToDouble(queryBelow.Single()._24hr);
+                adjusted["_30min"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture);
+                adjusted["_1hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture);
+                adjusted["_3hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture);
+                adjusted["_6hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture);
+                adjusted["_24hr"] = ((inputArea - areaBelow) / 10.0) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture);
             }
             else if (inputArea < 250.0)
             {
@@ -344,11 +351,11 @@ namespace GalraNo.Models
                                      _6hr = p.Element("_6hr").Value,
                                      _24hr = p.Element("_24hr").Value,
                                  };
-                adjusted["_30min"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._30min) - Convert.ToDouble(queryBelow.Single()._30min)) + Convert.ToDouble(queryBelow.Single()._30min);
-                adjusted["_1hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._1hr) - Convert.ToDouble(queryBelow.Single()._1hr)) + Convert.ToDouble(queryBelow.Single()._1hr);
-                adjusted["_3hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._3hr) - Convert.ToDouble(queryBelow.Single()._3hr)) + Convert.ToDouble(queryBelow.Single()._3hr);
-                adjusted["_6hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._6hr) - Convert.ToDouble(queryBelow.Single()._6hr)) + Convert.ToDouble(queryBelow.Single()._6hr);
-                adjusted["_24hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._24hr) - Convert.ToDouble(queryBelow.Single()._24hr)) + Convert.ToDouble(queryBelow.Single()._24hr);
+                adjusted["_30min"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture);
+                adjusted["_1hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture);
+                adjusted["_3hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture);
+                adjusted["_6hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture);
+                adjusted["_24hr"] = ((inputArea - areaBelow) / 25.0) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture);
             }
             else if (inputArea < 400.0)
             {
@@ -375,11 +382,11 @@ namespace GalraNo.Models
                                      _6hr = p.Element("_6hr").Value,
                                      _24hr = p.Element("_24hr").Value,
                                  };
-                adjusted["_30min"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._30min) - Convert.ToDouble(queryBelow.Single()._30min)) + Convert.ToDouble(queryBelow.Single()._30min);
-                adjusted["_1hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._1hr) - Convert.ToDouble(queryBelow.Single()._1hr)) + Convert.ToDouble(queryBelow.Single()._1hr);
-                adjusted["_3hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._3hr) - Convert.ToDouble(queryBelow.Single()._3hr)) + Convert.ToDouble(queryBelow.Single()._3hr);
-                adjusted["_6hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._6hr) - Convert.ToDouble(queryBelow.Single()._6hr)) + Convert.ToDouble(queryBelow.Single()._6hr);
-                adjusted["_24hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._24hr) - Convert.ToDouble(queryBelow.Single()._24hr)) + Convert.ToDouble(queryBelow.Single()._24hr);
+                adjusted["_30min"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture);
+                adjusted["_1hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture);
+                adjusted["_3hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture);
+                adjusted["_6hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture);
+                adjusted["_24hr"] = ((inputArea - areaBelow) / 50.0) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture);
             }
             return adjusted;
         }

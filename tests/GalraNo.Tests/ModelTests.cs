@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using GalraNo.Models;
 using GalraNo.Views;
@@ -133,9 +134,28 @@ namespace GalraNo.Tests
 
             Assert.Equal(484, unitHydrograph.QueryTable(60, 1, 1).Item1["InflowOrdinate"], 6);
             Assert.Equal(0.995, unitHydrograph.QueryTable(63, 1, 1).Item1["DischargeRatio"], 6);
+            // A 6-minute lag rounds the 0.1 and 0.2 ratios both to minute 1; the first is read.
+            Assert.Equal(0.03, unitHydrograph.QueryTable(1, 1, 0.1).Item1["DischargeRatio"], 6);
             var past = unitHydrograph.QueryTable(400, 1, 1).Item1;
             Assert.Equal(5.0, past["TimeRatio"]);
             Assert.Equal(0, past["InflowOrdinate"]);
+        }
+
+        [Fact]
+        public void DataFilesReadAlikeUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(0.968, new AreaAdjust().Adjust(20)["_6hr"], 6);
+                Assert.Equal(0.995, new UnitHydrograph().QueryTable(63, 1, 1).Item1["DischargeRatio"], 6);
+                Assert.Equal(0.03, new UnitHydrograph().GetTable(1, 1 / 0.862)[1].DischargeRatio, 6);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
