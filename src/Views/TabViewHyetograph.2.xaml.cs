@@ -238,7 +238,7 @@ namespace GalraNo.Views
 
             if (saveFileDialog1.ShowDialog().GetValueOrDefault())
             {
-                TextWriter tw = new StreamWriter(saveFileDialog1.FileName);
+                using TextWriter tw = new StreamWriter(saveFileDialog1.FileName);
 
                 // Add header columns
                 DataTable table = new DataTable();
@@ -316,8 +316,6 @@ namespace GalraNo.Views
                     tw.WriteLine();
                 }
 
-                // The writer is closed only on this path, so an exception above leaves the file
-                // open.
                 tw.Close();
             }
         }
@@ -335,7 +333,7 @@ namespace GalraNo.Views
 
             if (saveFileDialog1.ShowDialog().GetValueOrDefault())
             {
-                TextWriter tw = new StreamWriter(saveFileDialog1.FileName);
+                using TextWriter tw = new StreamWriter(saveFileDialog1.FileName);
 
                 // Add header columns
                 DataTable table = new DataTable();

@@ -188,7 +188,7 @@ namespace GalraNo.Views
 
             if ((bool)oSave.ShowDialog())
             {
-                TextWriter tw = new StreamWriter(oSave.FileName);
+                using TextWriter tw = new StreamWriter(oSave.FileName);
                 DataTable dt = new DataTable();
                 // DataTable columns come from the grid headers, so the CSV header row matches the
                 // visible column titles.

@@ -956,9 +956,8 @@ namespace GalraNo.Views
 
             if (savefile.ShowDialog() == true)
             {
-                // Opened before the table is built, and closed only at the end of the normal path.
-                // An exception in between leaves the file open.
-                TextWriter tw = new StreamWriter(savefile.FileName);
+                // Opened before the table is built; disposed when this block ends, on every path.
+                using TextWriter tw = new StreamWriter(savefile.FileName);
                 
                 DataTable table = new DataTable();
                 table.Columns.Add("Time", typeof(string));

@@ -326,7 +326,7 @@ namespace GalraNo.Views
             if (result == true)
             {
                 // Save document
-                TextWriter writer = new StreamWriter(dlg.FileName);
+                using TextWriter writer = new StreamWriter(dlg.FileName);
 
                 DataTable dt = new DataTable();
 
@@ -437,7 +437,7 @@ namespace GalraNo.Views
             if (result == true)
             {
                 // Save document
-                TextWriter writer = new StreamWriter(dlg.FileName);
+                using TextWriter writer = new StreamWriter(dlg.FileName);
 
                 DataTable dt = new DataTable();
 

@@ -295,7 +295,7 @@ namespace GalraNo.Views
 
             if (sfd.ShowDialog() == true)
             {
-                TextWriter tw = new StreamWriter(sfd.FileName);
+                using TextWriter tw = new StreamWriter(sfd.FileName);
                 DataTable dt = new DataTable();
 
                 //Build data Table Columns from dgv.
@@ -384,7 +384,6 @@ namespace GalraNo.Views
 
                 }
 
-                // If a write throws, execution never reaches Close and the file stays open.
                 tw.Close();
             }
         }
@@ -401,7 +400,7 @@ namespace GalraNo.Views
 
             if (sfd.ShowDialog() == true)
             {
-                TextWriter tw = new StreamWriter(sfd.FileName);
+                using TextWriter tw = new StreamWriter(sfd.FileName);
                 DataTable dt = new DataTable();
 
                 //Build data Table Columns from dgv.
@@ -487,7 +486,7 @@ namespace GalraNo.Views
 
             if (sfd.ShowDialog() == true)
             {
-                TextWriter tw = new StreamWriter(sfd.FileName);
+                using TextWriter tw = new StreamWriter(sfd.FileName);
                 DataTable dt = new DataTable();
 
                 //Build data Table Columns from dgv.
