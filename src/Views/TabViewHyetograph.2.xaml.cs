@@ -174,15 +174,14 @@ namespace GalraNo.Views
 
         private void HyetographInputGrid_Loaded(object sender, RoutedEventArgs e)
         {
-            // The project header values are copied only once and only when a project title exists.
-            // If there is no project, these keys are never added and the proj lookups in the
-            // exports throw KeyNotFoundException.
-            if (TabViewMain.proj != null && TabViewMain.proj.ProjectTitle != null)
+            // The project header values are copied again on every load, so the exports show the
+            // project as it is now; a title never typed is copied as blank.
+            if (TabViewMain.proj != null)
             {
-                if(!proj.ContainsKey("ProjectTitle")){proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;}
-                if(!proj.ContainsKey("Interval")){proj["Interval"] = TabViewMain.proj.Interval;}
-                if(!proj.ContainsKey("Lat")){proj["Lat"] = TabViewMain.proj.Lat;}
-                if(!proj.ContainsKey("Lon")){proj["Lon"] = TabViewMain.proj.Lon;}
+                proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
+                proj["Interval"] = TabViewMain.proj.Interval;
+                proj["Lat"] = TabViewMain.proj.Lat;
+                proj["Lon"] = TabViewMain.proj.Lon;
             }
 
             // The input fields are built from the current box text so that a reload keeps what was

@@ -123,26 +123,14 @@ namespace GalraNo.Views
         private void interpolationInputGrid_Loaded(object sender, RoutedEventArgs e)
         {
             PopulateStatusBar(interpolationHamburgerMenu);
-            // Each key is copied only when absent, so the first load fixes the values and later
-            // loads do not overwrite them.
-            if (TabViewMain.proj != null && TabViewMain.proj.ProjectTitle != null)
+            // Each key is copied again on every load, so the export follows a project changed
+            // after the first load.
+            if (TabViewMain.proj != null)
             {
-                if (!this.proj.ContainsKey("ProjectTitle"))
-                {
-                    this.proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
-                }
-                if (!this.proj.ContainsKey("Interval"))
-                {
-                    this.proj["Interval"] = TabViewMain.proj.Interval;
-                }
-                if (!this.proj.ContainsKey("Lat"))
-                {
-                    this.proj["Lat"] = TabViewMain.proj.Lat;
-                }
-                if (!this.proj.ContainsKey("Lon"))
-                {
-                    this.proj["Lon"] = TabViewMain.proj.Lon;
-                }
+                this.proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
+                this.proj["Interval"] = TabViewMain.proj.Interval;
+                this.proj["Lat"] = TabViewMain.proj.Lat;
+                this.proj["Lon"] = TabViewMain.proj.Lon;
             }
 
             InterpolationInputFields interpolationFieldsDataSource = new InterpolationInputFields

@@ -46,8 +46,8 @@ namespace GalraNo.Views
     {
 
         /// <summary>
-        /// Project details copied once from TabViewMain.proj; both exports index all four keys
-        /// directly, so exporting before they are filled throws KeyNotFoundException.
+        /// Project details copied from TabViewMain.proj on every load of the input grid; both
+        /// exports index all four keys directly.
         /// </summary>
         Dictionary<string, string> proj = new Dictionary<string, string>();
         /// <summary>
@@ -258,31 +258,15 @@ namespace GalraNo.Views
         {
             PopulateStatusBar(rationalHydroHamburgerMenu);
 
-            // Keys are added only when missing, so project details captured on the first load are
-            // kept through later loads, even if the project changes.
-            if (TabViewMain.proj != null && TabViewMain.proj.ProjectTitle != null)
+            // Keys are overwritten on every load, so the exports follow a project changed later;
+            // a title never typed is copied as blank.
+            if (TabViewMain.proj != null)
             {
                 //create dictionary with project info
-                if (!proj.ContainsKey("ProjectTitle"))
-                {
-                    proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
-
-                }
-                if (!proj.ContainsKey("Interval"))
-                {
-                    proj["Interval"] = TabViewMain.proj.Interval;
-
-                }
-                if (!proj.ContainsKey("Lat"))
-                {
-                    proj["Lat"] = TabViewMain.proj.Lat;
-                }
-                if (!proj.ContainsKey("Lon"))
-                {
-                    proj["Lon"] = TabViewMain.proj.Lon;
-
-                }
-
+                proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
+                proj["Interval"] = TabViewMain.proj.Interval;
+                proj["Lat"] = TabViewMain.proj.Lat;
+                proj["Lon"] = TabViewMain.proj.Lon;
             }
 
             // Seeds the bound fields with whatever text the boxes already show, so replacing the

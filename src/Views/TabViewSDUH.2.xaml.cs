@@ -197,32 +197,18 @@ namespace GalraNo.Views
             Validate_IsEnabled();
         }
         /// <summary>
-        /// Project fields are copied into proj once. Keys that are already present are never
-        /// overwritten, so a project changed later in TabViewMain is not reflected here. If the
-        /// project or its title is null, proj stays empty and every export throws
-        /// KeyNotFoundException when it reads proj.
+        /// Project fields are copied into proj again on every load, so a project changed later in
+        /// TabViewMain is reflected here; a title never typed is copied as blank.
         /// </summary>
         private void SduhInputGrid_Loaded(object sender, RoutedEventArgs e)
         {
             PopulateStatusBar(sduhHamburgerMenu);
-            if ((TabViewMain.proj != null) && (TabViewMain.proj.ProjectTitle != null))
+            if (TabViewMain.proj != null)
             {
-                if (!proj.ContainsKey("ProjectTitle"))
-                {
-                    proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
-                }
-                if (!proj.ContainsKey("Interval"))
-                {
-                    proj["Interval"] = TabViewMain.proj.Interval;
-                }
-                if (!proj.ContainsKey("Lat"))
-                {
-                    proj["Lat"] = TabViewMain.proj.Lat;
-                }
-                if (!proj.ContainsKey("Lon"))
-                {
-                    proj["Lon"] = TabViewMain.proj.Lon;
-                }
+                proj["ProjectTitle"] = TabViewMain.proj.ProjectTitle;
+                proj["Interval"] = TabViewMain.proj.Interval;
+                proj["Lat"] = TabViewMain.proj.Lat;
+                proj["Lon"] = TabViewMain.proj.Lon;
             }
         }
         /// <summary>
@@ -346,8 +332,7 @@ namespace GalraNo.Views
                 }
 
 
-                // Both proj and runTimeInput must be populated before export, or the indexers
-                // throw.
+                // runTimeInput must be populated by a run before export, or the indexers throw.
                 tw.WriteLine("Study/Project Title Information, " + proj["ProjectTitle"]);
                 tw.WriteLine("Study Recurrence Interval, " + proj["Interval"]);
                 tw.WriteLine("Latitude, " + proj["Lat"]);
