@@ -652,7 +652,10 @@ namespace GalraNo.Views
                 Address = address.Text,
                 City = city.Text,
                 State = state.Text,
-                Zip = zipcode.Text
+                Zip = zipcode.Text,
+                // A reload keeps the site of the last lookup, which no box here holds.
+                Lat = proj?.Lat,
+                Lon = proj?.Lon
             };
             informationFormGrid.DataContext = proj;
         }
