@@ -233,11 +233,13 @@ namespace GalraNo.Views
 
         private void verifyLatLonBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (latBtn.Text != null && latBtn.Text.Length > 1 && lonBtn.Text != null && lonBtn.Text.Length > 1)
+            // Text that is not a number places no point.
+            if (latBtn.Text != null && latBtn.Text.Length > 1 && lonBtn.Text != null && lonBtn.Text.Length > 1 &&
+                double.TryParse(latBtn.Text, out double latitude) && double.TryParse(lonBtn.Text, out double longitude))
             {
                 // Location takes latitude first. The lookup coordinate later takes longitude first
                 // (x, y).
-                var loc = new Location(Convert.ToDouble(latBtn.Text), Convert.ToDouble(lonBtn.Text));
+                var loc = new Location(latitude, longitude);
 
                 // make object
                 var pt = new PointItem
@@ -284,12 +286,10 @@ namespace GalraNo.Views
         /// </summary>
         private async Task GetRainfallData()
         {
-            if (lonBtn.Text != null && lonBtn.Text.Length > 1)
+            // Coordinates that are not numbers start no lookup.
+            if (lonBtn.Text != null && lonBtn.Text.Length > 1 &&
+                double.TryParse(lonBtn.Text, out double siteLon) && double.TryParse(latBtn.Text, out double siteLat))
             {
-                // Cleared first because the adds below throw on duplicate keys when a second
-                // lookup runs.
-                origIntensityValues.Clear();
-
                 var window = (Application.Current.MainWindow as MetroWindow);
 
                 // Export reads the site from proj, so it records the last looked-up point, not the
@@ -316,7 +316,7 @@ namespace GalraNo.Views
                 myProgressAsync.SetProgress(5);
                 // DotSpatial coordinates are (x, y), so longitude goes first. With a swapped order
                 // no polygon would match.
-                sitePoint = new Coordinate(Convert.ToDouble(lonBtn.Text), Convert.ToDouble(latBtn.Text));
+                sitePoint = new Coordinate(siteLon, siteLat);
 
                 // wrapper to allow the progress bar to update
                 int foundElement = 0;
@@ -349,6 +349,9 @@ namespace GalraNo.Views
                                 D24H = r.ItemArray[featAttr.IndexOf("D24H")].ToString()
                             };
 
+                            // Cleared only once a polygon is found, so a failed lookup keeps the
+                            // last one's depths; the adds below throw on duplicate keys otherwise.
+                            origIntensityValues.Clear();
                             origIntensityValues.Add("D05M", intensityValues.D05M);
                             origIntensityValues.Add("D10M", intensityValues.D10M);
                             origIntensityValues.Add("D15M", intensityValues.D15M);
@@ -496,10 +499,10 @@ namespace GalraNo.Views
 
         private void min5TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Indexing throws KeyNotFoundException if the box changes before any successful lookup
-            // has filled origIntensityValues. Exact string match: "1.50" against "1.5" counts as
-            // edited (salmon). The same holds for the nine boxes below.
-            if (min5TextBox.Text != origIntensityValues["D05M"])
+            // Before any successful lookup there is no depth to compare, so the text counts as
+            // edited (salmon). Exact string match: "1.50" against "1.5" counts as edited too. The
+            // same holds for the nine boxes below.
+            if (!origIntensityValues.TryGetValue("D05M", out string orig) || min5TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 min5TextBox.Background = myBrush;
@@ -513,7 +516,7 @@ namespace GalraNo.Views
 
         private void min10TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (min10TextBox.Text != origIntensityValues["D10M"])
+            if (!origIntensityValues.TryGetValue("D10M", out string orig) || min10TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 min10TextBox.Background = myBrush;
@@ -527,7 +530,7 @@ namespace GalraNo.Views
 
         private void min15TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (min15TextBox.Text != origIntensityValues["D15M"])
+            if (!origIntensityValues.TryGetValue("D15M", out string orig) || min15TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 min15TextBox.Background = myBrush;
@@ -541,7 +544,7 @@ namespace GalraNo.Views
 
         private void min30TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (min30TextBox.Text != origIntensityValues["D30M"])
+            if (!origIntensityValues.TryGetValue("D30M", out string orig) || min30TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 min30TextBox.Background = myBrush;
@@ -555,7 +558,7 @@ namespace GalraNo.Views
 
         private void min60TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (min60TextBox.Text != origIntensityValues["D60M"])
+            if (!origIntensityValues.TryGetValue("D60M", out string orig) || min60TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 min60TextBox.Background = myBrush;
@@ -569,7 +572,7 @@ namespace GalraNo.Views
 
         private void hour2TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (hour2TextBox.Text != origIntensityValues["D02H"])
+            if (!origIntensityValues.TryGetValue("D02H", out string orig) || hour2TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 hour2TextBox.Background = myBrush;
@@ -583,7 +586,7 @@ namespace GalraNo.Views
 
         private void hour3TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (hour3TextBox.Text != origIntensityValues["D03H"])
+            if (!origIntensityValues.TryGetValue("D03H", out string orig) || hour3TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 hour3TextBox.Background = myBrush;
@@ -597,7 +600,7 @@ namespace GalraNo.Views
 
         private void hour6TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (hour6TextBox.Text != origIntensityValues["D06H"])
+            if (!origIntensityValues.TryGetValue("D06H", out string orig) || hour6TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 hour6TextBox.Background = myBrush;
@@ -611,7 +614,7 @@ namespace GalraNo.Views
 
         private void hour12TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (hour12TextBox.Text != origIntensityValues["D12H"])
+            if (!origIntensityValues.TryGetValue("D12H", out string orig) || hour12TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 hour12TextBox.Background = myBrush;
@@ -625,7 +628,7 @@ namespace GalraNo.Views
 
         private void hour24TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (hour24TextBox.Text != origIntensityValues["D24H"])
+            if (!origIntensityValues.TryGetValue("D24H", out string orig) || hour24TextBox.Text != orig)
             {
                 SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
                 hour24TextBox.Background = myBrush;
@@ -860,20 +863,20 @@ namespace GalraNo.Views
                 // make sure text is not empty
                 if (mapSettingsURL.Text.Length > 0)
                 {
+                    // Upgrade copies settings from an earlier installed version's store, so it runs
+                    // before the chosen values are set and saved.
+                    Properties.Settings.Default.Upgrade();
                     Properties.Settings.Default.MapURL = mapSettingsURL.Text;
                     Properties.Settings.Default.OfflineMap = false;
                     Properties.Settings.Default.Save();
-                    // Upgrade runs after Save and copies settings from an earlier installed
-                    // version's store.
-                    Properties.Settings.Default.Upgrade();
                     saveSettingsMainHome.IsEnabled = false;
                 }
             }
             else
             {
+                Properties.Settings.Default.Upgrade();
                 Properties.Settings.Default.OfflineMap = true;
                 Properties.Settings.Default.Save();
-                Properties.Settings.Default.Upgrade();
                 saveSettingsMainHome.IsEnabled = false;
             }
             mapLayerVM.CurrentMapLayerName = Properties.Settings.Default.OfflineMap ? "MBTiles" : "OpenStreetMap";
@@ -1029,8 +1032,11 @@ namespace GalraNo.Views
 
         private void exportButtonRainfallData_Click(object sender, RoutedEventArgs e)
         {
-            // intensityValues is null before any lookup, and GetType on it then throws.
-            ExportFile(intensityValues, origIntensityValues, "PrecipValues");
+            // intensityValues is null before any lookup, and there is nothing to export.
+            if (intensityValues != null)
+            {
+                ExportFile(intensityValues, origIntensityValues, "PrecipValues");
+            }
         }
     }
 }
