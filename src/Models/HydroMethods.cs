@@ -16,15 +16,14 @@ namespace GalraNo.Models
     {
 
         /// <summary>
-        /// Builds the table with the lag scaled by 0.862. The dictionary and minute list built here
-        /// are never returned.
+        /// Builds the table with the lag scaled by 0.862.
         /// </summary>
-        public ObservableCollection<UnitHydroRow> GetTable(double inputArea, double inputNRCS)
+        public ObservableCollection<UnitHydroRow> GetTable(double inputArea, double inputLag)
         {
             // The lag time is scaled by 0.862 before it is used for both the minute column and the
             // ordinate divisor. QueryTable does not apply this factor, so for the same input the
             // two methods produce different tables.
-            inputNRCS = (double)(inputNRCS * 0.862);
+            inputLag = inputLag * 0.862;
             string filePath = "Data/unithydrograph.xml";
             XDocument root = XDocument.Load(filePath);
             var query = from p in root.Root.Descendants("row")
@@ -33,12 +32,6 @@ namespace GalraNo.Models
                             time = p.Element("TimeRatio").Value,
                             discharge = p.Element("DischargeRatio").Value
                         };
-            Dictionary<string, double> rowData = new Dictionary<string, double>();
-            rowData.Add("TimeMin", 0);
-            rowData.Add("TimeRatio", 0);
-            rowData.Add("DischargeRatio", 0);
-            rowData.Add("InflowOrdinate", 0);
-            List<int> timeMinList = new List<int>();
             ObservableCollection<UnitHydroRow> resultTable = new ObservableCollection<UnitHydroRow>();
             foreach (var row in query)
             {
@@ -48,16 +41,15 @@ namespace GalraNo.Models
                 double dischargeRatio = Convert.ToDouble(row.discharge, CultureInfo.InvariantCulture);
                 // Minutes are rounded to whole numbers. Two ratios can round to the same minute,
                 // and then QueryTable reads the first of them for that minute.
-                int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputNRCS * 60), 0));
+                int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputLag * 60), 0));
                 // 484 is the unit hydrograph peak-rate constant. Example: dischargeRatio 1.0, area
                 // 2 and lag 1 give 968. A lag of 0 divides by zero and gives infinity.
-                double inflowOrd = (double)((dischargeRatio * 484 * inputArea) / inputNRCS);
+                double inflowOrd = (dischargeRatio * 484 * inputArea) / inputLag;
                 row1.TimeMin = timeMinutes;
                 row1.TimeRatio = timeRatio;
                 row1.DischargeRatio = dischargeRatio;
                 row1.InflowOrdinate = inflowOrd;
 
-                timeMinList.Add(timeMinutes);
                 resultTable.Add(row1);
             }
 
@@ -69,7 +61,7 @@ namespace GalraNo.Models
         /// table rows that bracket it, together with the whole scaled table. The time values are
         /// compared in whole minutes.
         /// </summary>
-        public (Dictionary<string, double>, ObservableCollection<UnitHydroRow>) QueryTable(int inputTime, double inputArea, double inputNRCS)
+        public (Dictionary<string, double>, ObservableCollection<UnitHydroRow>) QueryTable(int inputTime, double inputArea, double inputLag)
         {
             string filePath = "Data/unithydrograph.xml";
             XDocument root = XDocument.Load(filePath);
@@ -88,10 +80,10 @@ namespace GalraNo.Models
             };
             // One table step in minutes, assuming the time ratios are spaced 0.1 apart; between
             // two rows the interpolation below divides by their real gap instead. Convert.ToInt32
-            // rounds, so inputNRCS 1.0 gives 6. Past the end, a step that rounds to 0 makes the
+            // rounds, so inputLag 1.0 gives 6. Past the end, a step that rounds to 0 makes the
             // interpolation divide by zero, which for doubles yields infinity or NaN rather than
             // an exception.
-            int timeInterval = Convert.ToInt32(0.1 * inputNRCS * 60);
+            int timeInterval = Convert.ToInt32(0.1 * inputLag * 60);
             List<int> timeMinList = new List<int>();
             ObservableCollection<UnitHydroRow> resultTable = new ObservableCollection<UnitHydroRow>();
             foreach (var row in query)
@@ -99,8 +91,8 @@ namespace GalraNo.Models
                 UnitHydroRow row1 = new UnitHydroRow();
                 double timeRatio = Convert.ToDouble(row.time, CultureInfo.InvariantCulture);
                 double dischargeRatio = Convert.ToDouble(row.discharge, CultureInfo.InvariantCulture);
-                int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputNRCS * 60), 0));
-                double inflowOrd = (double)((dischargeRatio * 484 * inputArea) / inputNRCS);
+                int timeMinutes = Convert.ToInt32(Math.Round((timeRatio * inputLag * 60), 0));
+                double inflowOrd = (dischargeRatio * 484 * inputArea) / inputLag;
                 row1.TimeMin = timeMinutes;
                 row1.TimeRatio = timeRatio;
                 row1.DischargeRatio = dischargeRatio;
@@ -147,9 +139,9 @@ namespace GalraNo.Models
                 }
                 var queryRows = resultTable.Where((row1, index) => row1.TimeMin == timeMinAbove);
                 int timeMinBelow = timeMinAbove;
-                double timeRatioAbove = queryRows.Single().TimeRatio;
-                double dischargeRatioAbove = queryRows.Single().DischargeRatio;
-                double inflowOrdAbove = dischargeRatioAbove * 484 * inputArea / inputNRCS;
+                double timeRatioBelow = queryRows.Single().TimeRatio;
+                double dischargeRatioBelow = queryRows.Single().DischargeRatio;
+                double inflowOrdBelow = dischargeRatioBelow * 484 * inputArea / inputLag;
 
                 // The first minute greater than inputTime, or the last minute if none is greater,
                 // is used as the upper end of the interpolation.
@@ -159,22 +151,20 @@ namespace GalraNo.Models
                     timeMinAbove2 = timeMinList[(timeMinList.Count - 1)];
                 }
                 var queryRows2 = resultTable.Where((row1, index) => row1.TimeMin == timeMinAbove2);
-                double timeRatioBelow = queryRows2.Single().TimeRatio;
-                double dischargeRatioBelow = queryRows2.Single().DischargeRatio;
-                double inflowOrdBelow = dischargeRatioBelow * 484 * inputArea / inputNRCS;
+                double timeRatioAbove = queryRows2.Single().TimeRatio;
+                double dischargeRatioAbove = queryRows2.Single().DischargeRatio;
+                double inflowOrdAbove = dischargeRatioAbove * 484 * inputArea / inputLag;
                 if (timeMinAbove2 > timeMinBelow)
                 {
                     timeInterval = timeMinAbove2 - timeMinBelow;
                 }
                 rowData["TimeMin"] = inputTime;
                 // Linear interpolation from the row at timeMinBelow toward the next row, over the
-                // timeInterval minutes between them. Example: inputNRCS 2.0 gives rows at 24 and
-                // 36; at inputTime 30 the fraction is (30 - 24) / 12 = 0.5. The names are swapped:
-                // the "Above" values come from the lower row and the "Below" values from the upper
-                // row.
-                rowData["TimeRatio"] = timeRatioAbove + (double)(inputTime - timeMinBelow) / timeInterval * (timeRatioBelow - timeRatioAbove);
-                rowData["DischargeRatio"] = dischargeRatioAbove + (double)(inputTime - timeMinBelow) / timeInterval * (dischargeRatioBelow - dischargeRatioAbove);
-                rowData["InflowOrdinate"] = inflowOrdAbove + (double)(inputTime - timeMinBelow) / timeInterval * (inflowOrdBelow - inflowOrdAbove);
+                // timeInterval minutes between them. Example: inputLag 2.0 gives rows at 24 and
+                // 36; at inputTime 30 the fraction is (30 - 24) / 12 = 0.5.
+                rowData["TimeRatio"] = timeRatioBelow + (double)(inputTime - timeMinBelow) / timeInterval * (timeRatioAbove - timeRatioBelow);
+                rowData["DischargeRatio"] = dischargeRatioBelow + (double)(inputTime - timeMinBelow) / timeInterval * (dischargeRatioAbove - dischargeRatioBelow);
+                rowData["InflowOrdinate"] = inflowOrdBelow + (double)(inputTime - timeMinBelow) / timeInterval * (inflowOrdAbove - inflowOrdBelow);
             }
             return (rowData, resultTable);
         }
@@ -257,11 +247,11 @@ namespace GalraNo.Models
                 // Interpolates from an assumed factor of 1 at area 0, not from the 0 row's value.
                 // Example: area 2.5 with a 5-mile value of 0.9 and a 0-mile value of 1.0 gives 0.5
                 // * (0.9 - 1.0) + 1 = 0.95. The "0" row therefore only feeds the difference.
-                adjusted["_30min"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + 1;
-                adjusted["_1hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + 1;
-                adjusted["_3hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + 1;
-                adjusted["_6hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + 1;
-                adjusted["_24hr"] = (inputArea / Convert.ToDouble(5.0)) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_30min"] = (inputArea / 5.0) * (Convert.ToDouble(queryAbove.Single()._30min, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._30min, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_1hr"] = (inputArea / 5.0) * (Convert.ToDouble(queryAbove.Single()._1hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._1hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_3hr"] = (inputArea / 5.0) * (Convert.ToDouble(queryAbove.Single()._3hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._3hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_6hr"] = (inputArea / 5.0) * (Convert.ToDouble(queryAbove.Single()._6hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._6hr, CultureInfo.InvariantCulture)) + 1;
+                adjusted["_24hr"] = (inputArea / 5.0) * (Convert.ToDouble(queryAbove.Single()._24hr, CultureInfo.InvariantCulture) - Convert.ToDouble(queryBelow.Single()._24hr, CultureInfo.InvariantCulture)) + 1;
             }
             else if (inputArea < 10.0)
             {
@@ -296,8 +286,8 @@ namespace GalraNo.Models
                 // The first tabulated area greater than the input. This relies on areaList being
                 // in ascending file order. The row before it is taken as the lower bound.
                 double areaAbove = areaList.Find(x => x > inputArea);
-                int areais = areaList.IndexOf(areaAbove) - 1;
-                double areaBelow = areaList[areais];
+                int areaBelowIdx = areaList.IndexOf(areaAbove) - 1;
+                double areaBelow = areaList[areaBelowIdx];
                 var queryAbove = from p in root.Root.Descendants("row")
                                  where p.Element("areami2").Value == areaAbove.ToString()
                                  select new
@@ -329,8 +319,8 @@ namespace GalraNo.Models
             else if (inputArea < 250.0)
             {
                 double areaAbove = areaList.Find(x => x > inputArea);
-                int areais = areaList.IndexOf(areaAbove) - 1;
-                double areaBelow = areaList[areais];
+                int areaBelowIdx = areaList.IndexOf(areaAbove) - 1;
+                double areaBelow = areaList[areaBelowIdx];
                 var queryAbove = from p in root.Root.Descendants("row")
                                  where p.Element("areami2").Value == areaAbove.ToString()
                                  select new
@@ -360,8 +350,8 @@ namespace GalraNo.Models
             else if (inputArea < 400.0)
             {
                 double areaAbove = areaList.Find(x => x > inputArea);
-                int areais = areaList.IndexOf(areaAbove) - 1;
-                double areaBelow = areaList[areais];
+                int areaBelowIdx = areaList.IndexOf(areaAbove) - 1;
+                double areaBelow = areaList[areaBelowIdx];
                 var queryAbove = from p in root.Root.Descendants("row")
                                  where p.Element("areami2").Value == areaAbove.ToString()
                                  select new
