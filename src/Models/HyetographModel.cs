@@ -130,7 +130,7 @@ namespace GalraNo.Models
             ObservableCollection<Row> rowCollection = new ObservableCollection<Row>();
 
             int N;
-            int sign;
+            int step;
 
             // Depths are read at call time from Views.TabViewMain.intensityValues. All must be
             // positive, otherwise the logarithms below give NaN or infinite exponents.
@@ -169,13 +169,13 @@ namespace GalraNo.Models
             // 3(M-1)/2 + 2 with steps 2,1,2,1. Example: M 16 gives 24, 23, 21, 20, ..., 3, 2.
             if (M/2.0- Math.Floor(M/2.0)>0)
             {
-                sign = 2;
+                step = 2;
                 N = Convert.ToInt32(Math.Floor(M / 2.0) * 3 + 2);
             }
 
             else
             {
-                sign = 1;
+                step = 1;
                 N = Convert.ToInt32(Math.Ceiling(M / 2.0 * 3));
             }
 
@@ -184,7 +184,6 @@ namespace GalraNo.Models
             int Tc = Td - M * dur_step;
 
             double cumulativeRain = 0;
-            double ordinateR = 0;
 
 
             double areaADJ30 = adjustedAreaDict["_30min"];
@@ -198,7 +197,7 @@ namespace GalraNo.Models
             double adj_m60 = (areaADJ60 - areaADJ30) / (60.0 - 30);
             double adj_m180 = (areaADJ180 - areaADJ60) / (180.0 - 60);
             double adj_m360 = (areaADJ360 - areaADJ180) / (360.0 - 180);
-            double adj_m1440 = (((double)areaADJ1440) - areaADJ360) / (1440.0 - 360);
+            double adj_m1440 = (areaADJ1440 - areaADJ360) / (1440.0 - 360);
             
 
             //for loop goes through each time iteration
@@ -206,14 +205,14 @@ namespace GalraNo.Models
             {
                 // Block depth is the adjusted cumulative depth over N blocks minus that over N-1
                 // blocks. N is at least 2 here, so the second duration is never zero.
-                int QptSus = dur_step * N;
+                int duration = dur_step * N;
                 
-                int QptMin = Tc + (i - 1) * dur_step;
+                int timeMin = Tc + (i - 1) * dur_step;
 
-                double precipitataionD = CalculatePN(QptSus, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
+                double precipitataionD = CalculatePN(duration, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
                 D05M, D10M, D15M, D30M, D60M, D02H, D03H, D06H, D12H);
 
-                double depthAreaAdj =  DepthAreaAdjust(QptSus, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
+                double depthAreaAdj =  DepthAreaAdjust(duration, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
                     adj_m60, adj_m180, adj_m360, adj_m1440);
 
                 double adjP = precipitataionD * depthAreaAdj;
@@ -251,9 +250,9 @@ namespace GalraNo.Models
                 // Add rows to table view
                 Row x = new Row()
                 {
-                    N = Convert.ToInt32(N),
-                    TimeMin = QptMin,
-                    Duration = QptSus,
+                    N = N,
+                    TimeMin = timeMin,
+                    Duration = duration,
                     PrecipitationD = precipitataionD,
                     DepthAreaAdjust = depthAreaAdj,
                     AdjustedP = adjP,
@@ -264,14 +263,14 @@ namespace GalraNo.Models
 
                 // Steps alternate between 2 and 1 after each row. After M rows N reaches 0, which
                 // is why it is reset to 1 for the peak.
-                if(sign==2)
+                if(step==2)
                 {
-                    sign = 1;
+                    step = 1;
                     N -= 2;
                 }
                 else
                 {
-                    sign = 2;
+                    step = 2;
                     N--;
                 }
             }
@@ -279,12 +278,12 @@ namespace GalraNo.Models
             N = 1;
             // The peak block has rank 1, so its ordinate is the whole adjusted depth for one
             // dur_step with nothing subtracted.
-            int QptSus0 = dur_step * N;
-            int QptMin0 = Tc + M * dur_step;
-            double precipitataionD0 = CalculatePN(QptSus0, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
+            int duration0 = dur_step * N;
+            int timeMin0 = Tc + M * dur_step;
+            double precipitataionD0 = CalculatePN(duration0, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
                 D05M, D10M, D15M, D30M, D60M, D02H, D03H, D06H, D12H);
 
-            double depthAreaAdj0 = DepthAreaAdjust(QptSus0, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
+            double depthAreaAdj0 = DepthAreaAdjust(duration0, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
                 adj_m60, adj_m180, adj_m360, adj_m1440);
 
             double adjP0 = precipitataionD0 * depthAreaAdj0;
@@ -297,8 +296,8 @@ namespace GalraNo.Models
             Row y = new Row()
             {
                 N = N,
-                TimeMin = QptMin0,
-                Duration = QptSus0,
+                TimeMin = timeMin0,
+                Duration = duration0,
                 PrecipitationD = precipitataionD0,
                 DepthAreaAdjust = depthAreaAdj0,
                 AdjustedP = adjP0,
@@ -315,14 +314,14 @@ namespace GalraNo.Models
                 // dur_step 60 this gives 7 rows, ranks 4 to 22 at times 1080 to 1440, and every
                 // rank from 1 to 24 appears once.
                 N += 3;
-                int QptSus2 = dur_step * N;
+                int duration2 = dur_step * N;
                 
-                int QptMin2 = Tc + (i - 1) * dur_step;
+                int timeMin2 = Tc + (i - 1) * dur_step;
 
-                double precipitataionD2 = CalculatePN(QptSus2, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
+                double precipitataionD2 = CalculatePN(duration2, p5m, p10m, p15m, p30m, p60m, p120m, p180m, p360m, p720m,
                     D05M, D10M, D15M, D30M, D60M, D02H, D03H, D06H, D12H);
 
-                double depthAreaAdj2 = DepthAreaAdjust(QptSus2, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
+                double depthAreaAdj2 = DepthAreaAdjust(duration2, areaADJ30, areaADJ60, areaADJ180, areaADJ360,
                 adj_m60, adj_m180, adj_m360, adj_m1440);
 
                 double adjP2 = precipitataionD2 * depthAreaAdj2;
@@ -359,9 +358,9 @@ namespace GalraNo.Models
                 // Add rows to table view
                 Row z = new Row()
                 {
-                    N = Convert.ToInt32(N),
-                    TimeMin = QptMin2,
-                    Duration = QptSus2,
+                    N = N,
+                    TimeMin = timeMin2,
+                    Duration = duration2,
                     PrecipitationD = precipitataionD2,
                     DepthAreaAdjust = depthAreaAdj2,
                     AdjustedP = adjP2,

@@ -44,7 +44,7 @@ namespace GalraNo.Models
                 return Tuple.Create(interpolatedIntensity, calcIntensityHour);
             }
 
-            //PMP1 -Create variable from dictionary in each interpolation inout such as 5.Value = D05M
+            //Create variable from dictionary in each interpolation inout such as 5.Value = D05M
             // D02H = 120M , D03H = 180M, D06H = 360m, D12H = 720M, D24H = 1440M/24H;    D60M = 60M
             double D05M = IntensityValues.GetPropertyValue(Views.TabViewMain.intensityValues, dict[5]);
             double D10M = IntensityValues.GetPropertyValue(Views.TabViewMain.intensityValues, dict[10]);
@@ -57,7 +57,7 @@ namespace GalraNo.Models
             double D12H = IntensityValues.GetPropertyValue(Views.TabViewMain.intensityValues, dict[720]);
             double D24H = IntensityValues.GetPropertyValue(Views.TabViewMain.intensityValues, dict[1440]);
 
-            //PMP2- Calculate power variables, ptm
+            //Calculate power variables, ptm
             double p5m = Math.Log(D05M / D10M) / Math.Log(0.5);
             // ln(2/3) is used here and for the 120/180 pair because those durations are not in a
             // 1:2 ratio.

@@ -55,16 +55,16 @@ namespace GalraNo.Models
             int Td = (240 + tc);
             int M = (int)Math.Ceiling(((double)Td - tc) / tc);
             int N;
-            int sign;
+            int step;
 
             if (M / 2.0 - Math.Floor(M / 2.0) > 0)
             {
-                sign = 2;
+                step = 2;
                 N = Convert.ToInt32(Math.Floor(M / 2.0) * 3 + 2);
             }
             else
             {
-                sign = 1;
+                step = 1;
                 N = Convert.ToInt32(Math.Ceiling(M / 2.0 * 3));
             }
 
@@ -76,14 +76,14 @@ namespace GalraNo.Models
             {
                 AddBlock(rowCollection, N, Tc + (i - 1) * tc, tc, c, basinA, qpeak, P6);
 
-                if (sign == 2)
+                if (step == 2)
                 {
-                    sign = 1;
+                    step = 1;
                     N -= 2;
                 }
                 else
                 {
-                    sign = 2;
+                    step = 2;
                     N--;
                 }
             }

@@ -124,8 +124,6 @@ namespace GalraNo.Models
         {
             ObservableCollection<Row> table = new ObservableCollection<Row>();
 
-            //STEP 2
-
             //Create Single Interval Rainfall Column
                    double p5 = IntensityValues.GetPropertyValue(
         Views.TabViewMain.intensityValues, dict[5]);
@@ -186,7 +184,7 @@ namespace GalraNo.Models
 
             // Equals dur_step when dur_step divides 960, so the first row ends at dur_step
             // minutes.
-            int timea = dur - num * dur_step;
+            int firstTime = dur - num * dur_step;
 
             double previousR = 0;
             double cummulative_excess = 0;
@@ -206,11 +204,10 @@ namespace GalraNo.Models
             double m_1440min = (h_24hr - h_6hr) / 1080;
 
 
-            //Even
             for (int i = 1; i <= num; i++)
             {
                 int dur_from_N = dur_step * N;
-                int t_n = timea + (i - 1) * dur_step;
+                int t_n = firstTime + (i - 1) * dur_step;
                 double P_N = CalculatePN(dur_from_N, p5m, p10m, p15m, p30m, p60m, p120m,
                     p180m, p360m, p720m, p5, p10, p15, p30, p60, p120, p180, p360, p720);
                 double DAF_N = DepthAreaAdjust(dur_from_N, h_30min, h_1hr, h_3hr, h_6hr,
@@ -283,7 +280,7 @@ namespace GalraNo.Models
             // The peak block has no earlier duration to subtract, so its ordinate is the full
             // adjusted depth for one step. For dur_step=15 it lands at 975 minutes.
             int dur_from_N2 = dur_step * N;
-            int t_n2 = timea + num * dur_step;
+            int t_n2 = firstTime + num * dur_step;
             double P_N2 = CalculatePN(dur_from_N2, p5m, p10m, p15m, p30m, p60m, p120m, p180m,
                 p360m, p720m, p5, p10, p15, p30, p60, p120, p180, p360, p720);
             double DAF_N2 = DepthAreaAdjust(dur_from_N2, h_30min, h_1hr, h_3hr, h_6hr,
@@ -319,7 +316,6 @@ namespace GalraNo.Models
             };
             table.Add(row2);
 
-            //Odd
             int num_odd = Convert.ToInt32(Math.Ceiling((double)(1441 - dur) / dur_step));
             // Fills the rest of the day. For dur_step=15 it adds 31 rows, from 990 to 1440
             // minutes, so 64+1+31 = 96 rows.
@@ -329,7 +325,7 @@ namespace GalraNo.Models
                 // to 1440/dur_step is used once.
                 N = N + 3;
                 int dur_from_N = dur_step * N;
-                int t_n = timea + (i - 1) * dur_step;
+                int t_n = firstTime + (i - 1) * dur_step;
                 double P_N = CalculatePN(dur_from_N, p5m, p10m, p15m, p30m, p60m,
                     p120m, p180m, p360m, p720m, p5, p10, p15, p30, p60, p120, p180, p360, p720);
                 double DAF_N = DepthAreaAdjust(dur_from_N, h_30min, h_1hr, h_3hr, h_6hr,
