@@ -38,12 +38,12 @@ namespace GalraNo
         #region status bar control
         private void PopulateStatusBar(TabItem tabItem, HamburgerMenu HamburgerMenuControl)
         {
-            var ham = HamburgerMenuControl.SelectedItem as HamburgerMenuIconItem;
+            var menuItem = HamburgerMenuControl.SelectedItem as HamburgerMenuIconItem;
             // The status bar is left unchanged when the menu's selection is not an icon item,
             // including when nothing is selected.
-            if (ham != null)
+            if (menuItem != null)
             {
-                string str = " > " + tabItem.Header + " > " + ham.Label;
+                string str = " > " + tabItem.Header + " > " + menuItem.Label;
                 // The breadcrumb lives in slot 3 once the status bar holds more than three items;
                 // with three or fewer it is appended instead, so each tab change adds one more
                 // item until that point.
@@ -58,35 +58,35 @@ namespace GalraNo
         #region Main Tab Control
         private void HomeTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var b = (sender as System.Windows.Controls.TabControl).SelectedItem as TabItem;
+            var tab = (sender as System.Windows.Controls.TabControl).SelectedItem as TabItem;
             // Tab content is matched by exact type, so a subclass of one of these views falls
             // through every branch and leaves the status bar unchanged.
-            Type contentType = b.Content.GetType();
+            Type contentType = tab.Content.GetType();
 
             if (contentType == typeof(TabViewMain))
             {
-                var home = b.Content as TabViewMain;
-                PopulateStatusBar(b, home.HamburgerMenuControl);
+                var home = tab.Content as TabViewMain;
+                PopulateStatusBar(tab, home.HamburgerMenuControl);
             }
             else if (contentType == typeof(TabViewInterpolation))
             {
-                var interpolation = b.Content as TabViewInterpolation;
-                PopulateStatusBar(b, interpolation.interpolationHamburgerMenu);
+                var interpolation = tab.Content as TabViewInterpolation;
+                PopulateStatusBar(tab, interpolation.interpolationHamburgerMenu);
             }
             else if (contentType == typeof(TabViewHyetograph))
             {
-                var hyetograph = b.Content as TabViewHyetograph;
-                PopulateStatusBar(b, hyetograph.hyetographHamburgerMenu);
+                var hyetograph = tab.Content as TabViewHyetograph;
+                PopulateStatusBar(tab, hyetograph.hyetographHamburgerMenu);
             }
             else if (contentType == typeof(TabViewRationalHydro))
             {
-                var rationalHydro = b.Content as TabViewRationalHydro;
-                PopulateStatusBar(b, rationalHydro.rationalHydroHamburgerMenu);
+                var rationalHydro = tab.Content as TabViewRationalHydro;
+                PopulateStatusBar(tab, rationalHydro.rationalHydroHamburgerMenu);
             }
             else if (contentType == typeof(TabViewSDUH))
             {
-                var sduh = b.Content as TabViewSDUH;
-                PopulateStatusBar(b, sduh.sduhHamburgerMenu);
+                var sduh = tab.Content as TabViewSDUH;
+                PopulateStatusBar(tab, sduh.sduhHamburgerMenu);
             }
         }
         #endregion
