@@ -69,9 +69,9 @@ namespace GalraNo.Views
             // Status bar slot 3 holds the breadcrumb "> tab > menu item". Lower slots are left to
             // the main window.
             var window = Application.Current.MainWindow as MainWindow;
-            TabItem txt = ((MainWindow)Application.Current.MainWindow).homeTabControl.SelectedItem as TabItem;
-            HamburgerMenuIconItem txt2 = HamburgerMenuControl.SelectedItem as HamburgerMenuIconItem;
-            var newItem = " > " + txt.Header + " > " + txt2.Label;
+            TabItem tabItem = window.homeTabControl.SelectedItem as TabItem;
+            HamburgerMenuIconItem menuItem = HamburgerMenuControl.SelectedItem as HamburgerMenuIconItem;
+            var newItem = " > " + tabItem.Header + " > " + menuItem.Label;
 
             // Replace the breadcrumb in place rather than appending, so repeated navigation keeps
             // one entry.
@@ -89,11 +89,11 @@ namespace GalraNo.Views
         /// Variant for the options menu (Settings), where the hamburger's SelectedItem is not the
         /// invoked item, so the label comes from the argument.
         /// </summary>
-        private void PopulateStatusBar2(HamburgerMenuIconItem menuItem)
+        private void PopulateStatusBar(HamburgerMenuIconItem menuItem)
         {
             var window = Application.Current.MainWindow as MainWindow;
-            TabItem txt = ((MainWindow)Application.Current.MainWindow).homeTabControl.SelectedItem as TabItem;
-            var newItem = " > " + txt.Header + " > " + menuItem.Label;
+            TabItem tabItem = window.homeTabControl.SelectedItem as TabItem;
+            var newItem = " > " + tabItem.Header + " > " + menuItem.Label;
 
             if (window.statusBar.Items.Count > 3)
             {
@@ -116,7 +116,7 @@ namespace GalraNo.Views
             var menuItem = e.InvokedItem as HamburgerMenuIconItem;
             if (e.IsItemOptions)
             {
-                PopulateStatusBar2(menuItem);
+                PopulateStatusBar(menuItem);
             }
             else
             {
@@ -157,14 +157,13 @@ namespace GalraNo.Views
             zoomButtonPlus.Cursor = Cursors.Hand;
             verifyLatLonBtn.Cursor = Cursors.Hand;
 
-            var currentDirectory = Environment.CurrentDirectory;
             // Resolved against the process working directory, not the executable's folder, so
             // launching from elsewhere can fail to find Data\NOAA.shp.
-            var path = Path.Combine(currentDirectory, "Data", "NOAA.shp");
+            var path = Path.Combine(Environment.CurrentDirectory, "Data", "NOAA.shp");
             atlas14Shapefile = Shapefile.OpenFile(path);
             featCount = 16926;
 
-            var vm = ((FrameworkElement)map).DataContext as MapViewModel;
+            var vm = map.DataContext as MapViewModel;
             // Layer names must match the keys known to MapViewModel's layer collection. The same
             // mapping is repeated after settings are saved.
             vm.MapLayers.CurrentMapLayerName = Properties.Settings.Default.OfflineMap ? "MBTiles" : "OpenStreetMap";
@@ -172,14 +171,12 @@ namespace GalraNo.Views
 
         private void zoomButtonPlus_Click(object sender, RoutedEventArgs e)
         {
-            double z = map.ZoomLevel;
-            map.ZoomLevel = z + 1;
+            map.ZoomLevel += 1;
         }
 
         private void zoomButtonMinus_Click(object sender, RoutedEventArgs e)
         {
-            double z = map.ZoomLevel;
-            map.ZoomLevel = z - 1;
+            map.ZoomLevel -= 1;
         }
 
         private void addPointButton_Checked(object sender, RoutedEventArgs e)
@@ -212,8 +209,8 @@ namespace GalraNo.Views
             mapItemsControl.ItemsSource = ptList;
 
             // updates lat lon text boxes
-            latBtn.Text = pt.Location.Latitude.ToString();
-            lonBtn.Text = pt.Location.Longitude.ToString();
+            latTextBox.Text = pt.Location.Latitude.ToString();
+            lonTextBox.Text = pt.Location.Longitude.ToString();
 
             // turns lat lon button on
             nextButtonMainLocation.IsEnabled = true;
@@ -234,8 +231,8 @@ namespace GalraNo.Views
         private void verifyLatLonBtn_Click(object sender, RoutedEventArgs e)
         {
             // Text that is not a number places no point.
-            if (latBtn.Text != null && latBtn.Text.Length > 1 && lonBtn.Text != null && lonBtn.Text.Length > 1 &&
-                double.TryParse(latBtn.Text, out double latitude) && double.TryParse(lonBtn.Text, out double longitude))
+            if (latTextBox.Text != null && latTextBox.Text.Length > 1 && lonTextBox.Text != null && lonTextBox.Text.Length > 1 &&
+                double.TryParse(latTextBox.Text, out double latitude) && double.TryParse(lonTextBox.Text, out double longitude))
             {
                 // Location takes latitude first. The lookup coordinate later takes longitude first
                 // (x, y).
@@ -287,23 +284,23 @@ namespace GalraNo.Views
         private async Task GetRainfallData()
         {
             // Coordinates that are not numbers start no lookup.
-            if (lonBtn.Text != null && lonBtn.Text.Length > 1 &&
-                double.TryParse(lonBtn.Text, out double siteLon) && double.TryParse(latBtn.Text, out double siteLat))
+            if (lonTextBox.Text != null && lonTextBox.Text.Length > 1 &&
+                double.TryParse(lonTextBox.Text, out double siteLon) && double.TryParse(latTextBox.Text, out double siteLat))
             {
                 var window = (Application.Current.MainWindow as MetroWindow);
 
                 // Export reads the site from proj, so it records the last looked-up point, not the
                 // text boxes at export time.
-                proj.Lat = latBtn.Text;
-                proj.Lon = lonBtn.Text;
+                proj.Lat = latTextBox.Text;
+                proj.Lon = lonTextBox.Text;
 
-                lat = latBtn.Text;
-                lon = lonBtn.Text;
+                lat = latTextBox.Text;
+                lon = lonTextBox.Text;
 
                 var dic = new Dictionary<string, string>
                 {
-                    { "Latitude", latBtn.Text },
-                    { "Longitude", lonBtn.Text },
+                    { "Latitude", latTextBox.Text },
+                    { "Longitude", lonTextBox.Text },
                     { "ProjectTitle", proj.ProjectTitle },
                     { "Interval", proj.Interval },
                 };
@@ -324,15 +321,15 @@ namespace GalraNo.Views
                 // dialog controller's setters are called from this background thread.
                 await System.Threading.Tasks.Task.Run(() =>
                 {
-                    Feature f3 = new Feature(sitePoint);
+                    Feature siteFeature = new Feature(sitePoint);
                     List<string> featAttr = new List<string>() { "OBJECTID", "Shape_Leng", "Shape_Area", "D24H", "D12H", "D06H", "D03H", "D02H", "D60M", "D30M", "D15M", "D10M", "D05M" };
-                    var tmp = new FeatureSet();
+                    var foundFeatures = new FeatureSet();
                     foreach (Feature f in atlas14Shapefile.Features)
                     {
                         // IndexOf searches the list, so each step costs time in proportion to the
                         // feature's position. Progress moves from 0 toward featCount.
                         myProgressAsync.SetProgress(atlas14Shapefile.Features.IndexOf(f));
-                        if (f.Contains(f3))
+                        if (f.Contains(siteFeature))
                         {
                             var r = f.DataRow;
                             intensityValues = new IntensityValues
@@ -363,7 +360,7 @@ namespace GalraNo.Views
                             origIntensityValues.Add("D12H", intensityValues.D12H);
                             origIntensityValues.Add("D24H", intensityValues.D24H);
 
-                            tmp.AddFeature(f);
+                            foundFeatures.AddFeature(f);
 
                             foundElement++;
                             // The first containing polygon wins. A point on a shared edge takes
@@ -452,9 +449,9 @@ namespace GalraNo.Views
         #endregion
 
         #region TextChanges
-        private void latBtn_TextChanged(object sender, TextChangedEventArgs e)
+        private void latTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (latBtn.Text != null && latBtn.Text.Length > 1 && lonBtn.Text != null && lonBtn.Text.Length > 1)
+            if (latTextBox.Text != null && latTextBox.Text.Length > 1 && lonTextBox.Text != null && lonTextBox.Text.Length > 1)
             {
                 verifyLatLonBtn.IsEnabled = true;
             }
@@ -465,9 +462,9 @@ namespace GalraNo.Views
             }
         }
 
-        private void lonBtn_TextChanged(object sender, TextChangedEventArgs e)
+        private void lonTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (lonBtn.Text != null && lonBtn.Text.Length > 1 && latBtn.Text != null && latBtn.Text.Length > 1)
+            if (lonTextBox.Text != null && lonTextBox.Text.Length > 1 && latTextBox.Text != null && latTextBox.Text.Length > 1)
             {
                 verifyLatLonBtn.IsEnabled = true;
             }
@@ -480,11 +477,11 @@ namespace GalraNo.Views
 
         private async void HamburgerMenuControl_ItemClick(object sender, ItemClickEventArgs e)
         {
-            var txt = (e.ClickedItem as HamburgerMenuItem).Label;
+            var label = (e.ClickedItem as HamburgerMenuItem).Label;
 
             // Only re-runs the lookup when Next on the Location page is enabled, meaning a point
             // is ready. A successful lookup disables that button again.
-            if (txt == "Rainfall Data" && nextButtonMainLocation.IsEnabled)
+            if (label == "Rainfall Data" && nextButtonMainLocation.IsEnabled)
             {
                 await GetRainfallData();
 
@@ -504,13 +501,11 @@ namespace GalraNo.Views
             // same holds for the nine boxes below.
             if (!origIntensityValues.TryGetValue("D05M", out string orig) || min5TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                min5TextBox.Background = myBrush;
+                min5TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                min5TextBox.Background = myBrush;
+                min5TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -518,13 +513,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D10M", out string orig) || min10TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                min10TextBox.Background = myBrush;
+                min10TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                min10TextBox.Background = myBrush;
+                min10TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -532,13 +525,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D15M", out string orig) || min15TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                min15TextBox.Background = myBrush;
+                min15TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                min15TextBox.Background = myBrush;
+                min15TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -546,13 +537,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D30M", out string orig) || min30TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                min30TextBox.Background = myBrush;
+                min30TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                min30TextBox.Background = myBrush;
+                min30TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -560,13 +549,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D60M", out string orig) || min60TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                min60TextBox.Background = myBrush;
+                min60TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                min60TextBox.Background = myBrush;
+                min60TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -574,13 +561,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D02H", out string orig) || hour2TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                hour2TextBox.Background = myBrush;
+                hour2TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                hour2TextBox.Background = myBrush;
+                hour2TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -588,13 +573,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D03H", out string orig) || hour3TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                hour3TextBox.Background = myBrush;
+                hour3TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                hour3TextBox.Background = myBrush;
+                hour3TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -602,13 +585,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D06H", out string orig) || hour6TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                hour6TextBox.Background = myBrush;
+                hour6TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                hour6TextBox.Background = myBrush;
+                hour6TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -616,13 +597,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D12H", out string orig) || hour12TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                hour12TextBox.Background = myBrush;
+                hour12TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                hour12TextBox.Background = myBrush;
+                hour12TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
 
@@ -630,13 +609,11 @@ namespace GalraNo.Views
         {
             if (!origIntensityValues.TryGetValue("D24H", out string orig) || hour24TextBox.Text != orig)
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.LightSalmon);
-                hour24TextBox.Background = myBrush;
+                hour24TextBox.Background = new SolidColorBrush(Colors.LightSalmon);
             }
             else
             {
-                SolidColorBrush myBrush = new SolidColorBrush(Colors.PaleGreen);
-                hour24TextBox.Background = myBrush;
+                hour24TextBox.Background = new SolidColorBrush(Colors.PaleGreen);
             }
         }
         #endregion
@@ -704,13 +681,13 @@ namespace GalraNo.Views
             txt.SelectAll();
         }
 
-        private void latBtn_GotFocus(object sender, RoutedEventArgs e)
+        private void latTextBox_GotFocus(object sender, RoutedEventArgs e)
         {
             var txt = sender as TextBox;
             txt.SelectAll();
         }
 
-        private void lonBtn_GotFocus(object sender, RoutedEventArgs e)
+        private void lonTextBox_GotFocus(object sender, RoutedEventArgs e)
         {
             var txt = sender as TextBox;
             txt.SelectAll();
@@ -837,8 +814,7 @@ namespace GalraNo.Views
         #region Map Settings Tab
         private void MapSettingsURL_Loaded(object sender, RoutedEventArgs e)
         {
-            var mapURL = Properties.Settings.Default.MapURL;
-            mapSettingsURL.Text = mapURL;
+            mapSettingsURL.Text = Properties.Settings.Default.MapURL;
         }
 
         private void MapSettingsURL_TextChanged(object sender, TextChangedEventArgs e)
@@ -855,7 +831,7 @@ namespace GalraNo.Views
             // tiles are saved.
             bool isOnline = radioButton2.IsChecked.GetValueOrDefault();
 
-            var vm = ((FrameworkElement)map).DataContext as MapViewModel;
+            var vm = map.DataContext as MapViewModel;
             var mapLayerVM = vm.MapLayers;
 
             if (isOnline)
