@@ -76,7 +76,7 @@ namespace GalraNo.Views
                 hyetographTable.ItemsSource = values;
 
                 double totalRain = 0;
-                double totalArea = 0;
+                double areaAdjustedDepth = 0;
 
                 // The rows are read back from the grid's ItemsSource and cast to
                 // HyetographModel.Row, so RunModel must return a sequence of that type or this
@@ -85,10 +85,10 @@ namespace GalraNo.Views
                 {
                     // The area-adjusted depth is the sum of every OrdinateR. For example,
                     // ordinates of 0.2, 0.3 and 0.5 give 1.0.
-                    totalArea += Convert.ToDouble(row.OrdinateR);
+                    areaAdjustedDepth += row.OrdinateR;
                     // Total rain is the largest PrecipitationD in the table rather than a sum. For
                     // example, rows of 0.4, 0.9 and 1.6 give a total of 1.6.
-                    totalRain = Math.Max(Convert.ToDouble(row.PrecipitationD), totalRain);
+                    totalRain = Math.Max(row.PrecipitationD, totalRain);
                 }
 
                  HyetoQuickResultsRow totalRow = new HyetoQuickResultsRow()
@@ -102,7 +102,7 @@ namespace GalraNo.Views
                 HyetoQuickResultsRow areaRow = new HyetoQuickResultsRow()
                 {
                     Attribute = "Area-Adjust Depth",
-                    Value = Math.Round(totalArea,2),
+                    Value = Math.Round(areaAdjustedDepth,2),
                     Unit = "in",
                     DateTimeRan = DateTime.Now
                 };

@@ -118,24 +118,24 @@ namespace GalraNo.Views
                 double qpeak = Convert.ToDouble(this.peakRunoffTextBox.Text);
 
 
-                RatHydroModel RatHydroTable = new RatHydroModel();
-                ObservableCollection<Row> rathydroRow = RatHydroTable.RunModel(tc, c, basinA, qpeak);
+                RatHydroModel ratHydroModel = new RatHydroModel();
+                ObservableCollection<Row> ratHydroRows = ratHydroModel.RunModel(tc, c, basinA, qpeak);
 
                 //bind dataGridTable (rational hydro table without aggregated rainfall) to userInterface
-                ratHydroTable.ItemsSource = rathydroRow;
+                ratHydroTable.ItemsSource = ratHydroRows;
 
 
                 //Quick Results DataGrid
-                double tempTotalDepth2 = 0;
+                double totalDepth = 0;
                 // Sums the Rain column of the rows just bound, giving total depth in inches.
                 foreach (Row row in ratHydroTable.ItemsSource)
                 {
-                    tempTotalDepth2 += Convert.ToDouble(row.Rain);
+                    totalDepth += row.Rain;
                 }
                 var totalRain = new RatHydroQuickResultsRow()
                 {
                     Attribute = "Total Rain",
-                    Value = tempTotalDepth2,
+                    Value = totalDepth,
                     Unit = "in",
                     DateTimeRan = System.DateTime.Now
                 };
@@ -146,7 +146,7 @@ namespace GalraNo.Views
                 var totalVolume = new RatHydroQuickResultsRow()
                 {
                     Attribute = "Total Runoff Volume",
-                    Value = (tempTotalDepth2 / 12) * ((Convert.ToDouble(this.basinAreaTextBox.Text)) * 43560) * ((Convert.ToDouble(this.runoffCoeffTextBox.Text))),
+                    Value = (totalDepth / 12) * (basinA * 43560) * c,
                     Unit = "cubic feet",
                     DateTimeRan = System.DateTime.Now
                 };

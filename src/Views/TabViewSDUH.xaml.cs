@@ -29,7 +29,7 @@ namespace GalraNo.Views
         private void PopulateStatusBar(HamburgerMenu HamburgerMenuControl)
         {
             MainWindow mw = Application.Current.MainWindow as MainWindow;
-            var tab = ((TabControl)mw.homeTabControl).SelectedItem as TabItem;
+            var tab = mw.homeTabControl.SelectedItem as TabItem;
             var hmiEntry = HamburgerMenuControl.SelectedItem as HamburgerMenuIconItem;
             string strOut = " > " + tab.Header?.ToString() + " > " + hmiEntry.Label;
             if (mw.statusBar.Items.Count > 3)
@@ -88,7 +88,7 @@ namespace GalraNo.Views
                 sduhTable.ItemsSource = rowCollection;
 
                 double maxPcp = 0;
-                double areaAdProcp = 0;
+                double areaAdjustedDepth = 0;
 
                 // The summary is read back from the grid's ItemsSource, so it must come after the
                 // assignment above. The depth shown is the largest single PrecipitationD value.
@@ -96,8 +96,8 @@ namespace GalraNo.Views
                 // 0.10, 0.25 and 0.05 give 0.40 inch.
                 foreach (var row in sduhTable.ItemsSource)
                 {
-                    maxPcp = Math.Max(Convert.ToDouble((row as SDUHModel.Row).PrecipitationD), maxPcp);
-                    areaAdProcp += Convert.ToDouble((row as SDUHModel.Row).OrdinateR);
+                    maxPcp = Math.Max((row as SDUHModel.Row).PrecipitationD, maxPcp);
+                    areaAdjustedDepth += (row as SDUHModel.Row).OrdinateR;
                 }
                 // Project title and recurrence interval come from TabViewMain.proj here. This
                 // throws NullReferenceException when no project has been set, whereas
@@ -110,7 +110,7 @@ namespace GalraNo.Views
                 // rounding, while the adjusted depth and peak flow round half away from zero, so
                 // for example 2.125 shows as 2.12 here but would show as 2.13 on those rows.
                 var row5 = new SDUHQuickResultsRow() { Attribute = "Total Rainfall Depth (24-Hour Rainfall)", Value = Math.Round(maxPcp, 2), Unit = "inch", DateTimeRan = DateTime.Now };
-                var row6 = new SDUHQuickResultsRow() { Attribute = "Area Adjusted Rainfall Depth", Value = Math.Round(areaAdProcp, 2, MidpointRounding.AwayFromZero), Unit = "inch", DateTimeRan = DateTime.Now };
+                var row6 = new SDUHQuickResultsRow() { Attribute = "Area Adjusted Rainfall Depth", Value = Math.Round(areaAdjustedDepth, 2, MidpointRounding.AwayFromZero), Unit = "inch", DateTimeRan = DateTime.Now };
                 // The area, curve number, lag and interval rows show the input text unchanged
                 // rather than the parsed numbers.
                 var row7 = new SDUHQuickResultsRow() { Attribute = "Watershed Area", Value = basinAreaSDUHTextBox.Text, Unit = "mi2", DateTimeRan = DateTime.Now };
