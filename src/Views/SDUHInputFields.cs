@@ -6,23 +6,23 @@ namespace GalraNo.Views {
     /// All four inputs are stored as unparsed text, with no numeric or range check here.
     /// </summary>
     public class SDUHInputFields : INotifyPropertyChanged {
-        private string timeConcentration;
+        private string computationInterval;
         private string watershedArea;
         private string adjustedCurve;
         private string lagTime;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string TimeConcentration {
+        public string ComputationInterval {
             get {
-                return timeConcentration;
+                return computationInterval;
             }
             set {
                 // Because string != compares contents, rewriting the same text leaves
                 // PropertyChanged silent; null over null is skipped too.
-                if (value != timeConcentration) {
-                    timeConcentration = value;
-                    OnPropertyChanged("TimeConcentration");
+                if (value != computationInterval) {
+                    computationInterval = value;
+                    OnPropertyChanged("ComputationInterval");
                 }
             }
         }

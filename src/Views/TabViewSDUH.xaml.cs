@@ -55,7 +55,7 @@ namespace GalraNo.Views
             // that is not a number, and the interval and curve number must parse as whole numbers,
             // since Convert.ToInt32 rejects "5.5".
             if (
-                timeConcentrationSDUHTextBox.Text != null && timeConcentrationSDUHTextBox.Text.Length > 0 &&
+                computationIntervalSDUHTextBox.Text != null && computationIntervalSDUHTextBox.Text.Length > 0 &&
                 adjustedCurveSDUHTextBox.Text != null && adjustedCurveSDUHTextBox.Text.Length > 0 &&
                 watershedLagTimeSDUHTextBox.Text != null && watershedLagTimeSDUHTextBox.Text.Length > 0 &&
                 basinAreaSDUHTextBox.Text != null && basinAreaSDUHTextBox.Text.Length > 0
@@ -65,7 +65,7 @@ namespace GalraNo.Views
                 // The raw input text is stored before conversion so the CSV exports repeat exactly
                 // what the user typed. Each export reads these four keys directly, so it throws
                 // KeyNotFoundException if no run has happened yet.
-                runTimeInput["TimeConcentration"] = timeConcentrationSDUHTextBox.Text;
+                runTimeInput["ComputationInterval"] = computationIntervalSDUHTextBox.Text;
                 runTimeInput["AdjustedCurve"] = adjustedCurveSDUHTextBox.Text;
                 runTimeInput["LagTime"] = watershedLagTimeSDUHTextBox.Text;
                 runTimeInput["WatershedArea"] = basinAreaSDUHTextBox.Text;
@@ -74,7 +74,7 @@ namespace GalraNo.Views
                 sduhHamburgerMenu.SelectedIndex = 1;
                 sduhHamburgerMenu.Content = sduhHamburgerMenu.SelectedItem;
 
-                int De = Convert.ToInt32(timeConcentrationSDUHTextBox.Text);
+                int De = Convert.ToInt32(computationIntervalSDUHTextBox.Text);
                 int CNe = Convert.ToInt32(adjustedCurveSDUHTextBox.Text);
                 double Lag = Convert.ToDouble(watershedLagTimeSDUHTextBox.Text);
                 AreaAdjust aAdjust = new AreaAdjust();
@@ -116,7 +116,7 @@ namespace GalraNo.Views
                 var row7 = new SDUHQuickResultsRow() { Attribute = "Watershed Area", Value = basinAreaSDUHTextBox.Text, Unit = "mi2", DateTimeRan = DateTime.Now };
                 var row8 = new SDUHQuickResultsRow() { Attribute = "Adjusted Curve Number for Watershed Area", Value = adjustedCurveSDUHTextBox.Text, Unit = "", DateTimeRan = DateTime.Now };
                 var row9 = new SDUHQuickResultsRow() { Attribute = "Watershed Corps Lag Time", Value = watershedLagTimeSDUHTextBox.Text, Unit = "hours", DateTimeRan = DateTime.Now };
-                var row10 = new SDUHQuickResultsRow() { Attribute = "Computation Interval (D)", Value = timeConcentrationSDUHTextBox.Text, Unit = "min", DateTimeRan = DateTime.Now };
+                var row10 = new SDUHQuickResultsRow() { Attribute = "Computation Interval (D)", Value = computationIntervalSDUHTextBox.Text, Unit = "min", DateTimeRan = DateTime.Now };
                 var row12 = new SDUHQuickResultsRow() { Attribute = "Peak Flow Rate", Value = Math.Round(sModel.Q_Peak, 2, MidpointRounding.AwayFromZero), Unit = "cfs", DateTimeRan = DateTime.Now };
                 var row13 = new SDUHQuickResultsRow() { Attribute = "Time Ran", Value = DateTime.Now, Unit = "", DateTimeRan = DateTime.Now };
 
@@ -162,13 +162,13 @@ namespace GalraNo.Views
         /// </summary>
         private void Validate_IsEnabled()
         {
-            bool tc = Validation.GetHasError(timeConcentrationSDUHTextBox);
+            bool interval = Validation.GetHasError(computationIntervalSDUHTextBox);
             bool cn = Validation.GetHasError(adjustedCurveSDUHTextBox);
             bool lt = Validation.GetHasError(watershedLagTimeSDUHTextBox);
             bool a = Validation.GetHasError(basinAreaSDUHTextBox);
 
             if (
-                (!tc) &&
+                (!interval) &&
                 (!cn) &&
                 (!lt) &&
                 (!a)
@@ -177,7 +177,7 @@ namespace GalraNo.Views
             else
                 nextButtonSDUHHome.IsEnabled = false;
         }
-        private void timeConcentrationSDUHTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void computationIntervalSDUHTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             Validate_IsEnabled();
         }
@@ -215,10 +215,10 @@ namespace GalraNo.Views
         /// Creates the binding source from whatever text the boxes hold at load time and attaches
         /// it to the input grid. This replaces the static inputFields each time the box is loaded.
         /// </summary>
-        private void TimeConcentrationSDUHTextBox_Loaded(object sender, RoutedEventArgs e)
+        private void ComputationIntervalSDUHTextBox_Loaded(object sender, RoutedEventArgs e)
         {
             inputFields = new SDUHInputFields();
-            inputFields.TimeConcentration = timeConcentrationSDUHTextBox.Text;
+            inputFields.ComputationInterval = computationIntervalSDUHTextBox.Text;
             inputFields.AdjustedCurve = adjustedCurveSDUHTextBox.Text;
             inputFields.WatershedArea = basinAreaSDUHTextBox.Text;
             inputFields.LagTime = watershedLagTimeSDUHTextBox.Text;
@@ -226,7 +226,7 @@ namespace GalraNo.Views
             sduhInputGrid.DataContext = inputFields;
         }
 
-        private void TimeConcentrationSDUHTextBox_Error(object sender, ValidationErrorEventArgs e)
+        private void ComputationIntervalSDUHTextBox_Error(object sender, ValidationErrorEventArgs e)
         { 
             
         }
@@ -246,7 +246,7 @@ namespace GalraNo.Views
             }
         }
 
-        private void timeConcentrationSDUHTextBox_GotFocus(object sender, RoutedEventArgs e)
+        private void computationIntervalSDUHTextBox_GotFocus(object sender, RoutedEventArgs e)
         {
             (sender as TextBox).SelectAll();
         }
@@ -339,7 +339,7 @@ namespace GalraNo.Views
                 tw.WriteLine("Longitude, " + proj["Lon"]);
                 tw.WriteLine();
                 tw.WriteLine("SDUH Input");
-                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["TimeConcentration"]);
+                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["ComputationInterval"]);
                 tw.WriteLine("Watershed Area (sqmi), " + runTimeInput["WatershedArea"]);
                 tw.WriteLine("Watershed Corps Lag Time (hrs), " + runTimeInput["LagTime"]);
                 tw.WriteLine("Adjusted Curve Number, " + runTimeInput["AdjustedCurve"]);
@@ -425,7 +425,7 @@ namespace GalraNo.Views
                 tw.WriteLine("Longitude, " + proj["Lon"]);
                 tw.WriteLine();
                 tw.WriteLine("SDUH Tool Input");
-                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["TimeConcentration"]);
+                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["ComputationInterval"]);
                 tw.WriteLine("Watershed Area (sqmi), " + runTimeInput["WatershedArea"]);
                 tw.WriteLine("Watershed Corps Lag Time (hrs), " + runTimeInput["LagTime"]);
                 tw.WriteLine("Adjusted Curve Number, " + runTimeInput["AdjustedCurve"]);
@@ -507,7 +507,7 @@ namespace GalraNo.Views
                 tw.WriteLine("Longitude, " + proj["Lon"]);
                 tw.WriteLine();
                 tw.WriteLine("SDUH Tool Input");
-                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["TimeConcentration"]);
+                tw.WriteLine("Computation Interval (D) (min), " + runTimeInput["ComputationInterval"]);
                 tw.WriteLine("Watershed Area (sqmi), " + runTimeInput["WatershedArea"]);
                 tw.WriteLine("Watershed Corps Lag Time (hrs), " + runTimeInput["LagTime"]);
                 tw.WriteLine("Adjusted Curve Number, " + runTimeInput["AdjustedCurve"]);
