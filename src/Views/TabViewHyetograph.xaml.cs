@@ -439,14 +439,4 @@ namespace GalraNo.Views
             nestedConvolutionNoteTextBlock.Document.Blocks.Add(new Paragraph(RunText));
         }
     }
-
-    public class InterpolationRow
-    {
-        #region Fields
-        public double TimeMin { get; set; }
-        public double Precipitation { get; set; }
-        public double AveIinHour { get; set; }
-        public DateTime DateTimeRan { get; set; }
-        #endregion      
-    }
 }

@@ -286,4 +286,14 @@ namespace GalraNo.Views
             this.interpolationNoteTextBlock.Document.Blocks.Add(new Paragraph(interpolationNoteRun));
         }
     }
+
+    public class InterpolationRow
+    {
+        #region Fields
+        public double TimeMin { get; set; }
+        public double Precipitation { get; set; }
+        public double AveIinHour { get; set; }
+        public DateTime DateTimeRan { get; set; }
+        #endregion      
+    }
 }
